@@ -1,0 +1,4 @@
+public class DailyAwardsData : SlotData {
+	[CsvColumn]
+	public string Text { get; set; }
+}

@@ -1,0 +1,2 @@
+public class DailyData : AchievementData {
+}
