@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum MedalPanel
-{
-	ACHIEVEMENT,
-	DAILY,
-}
-
 public class AchievementItem : MonoBehaviour
 {
 

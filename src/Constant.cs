@@ -10,6 +10,7 @@ public enum ZombieAttackMode {
     Passive,
     Attacking,
     Guard,
+    Melee,
 }
 
 public enum Gender {

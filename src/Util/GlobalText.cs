@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ProtoTable;
 using UnityEngine;
 
 /// <summary>

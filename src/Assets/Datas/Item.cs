@@ -1,17 +1,6 @@
 using System;
 using UnityEngine;
 
- public enum Item_Type
- {
-     Gold = 1,
-     Gem,
-     CharacterFragment,
-     WeaponFragment,
-     Medical,
-     Grenade,
-     Character,
-     Weapon
- }
 [Serializable]
 public class Item
 {

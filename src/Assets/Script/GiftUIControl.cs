@@ -602,7 +602,7 @@ public class GiftUIControl : MonoBehaviour
                     hero.AttachChild(heroGo);
                     Hero h = heroGo.GetComponent<Hero>();
                     h.ignoreUpdate = true;
-                    h.AttachWeapon(_chaozhi_heroData.FavoriteWeaponID);
+                    h.AttachWeapon(_chaozhi_heroData.FavoriteWeaponID, 0);
 
                     foreach (SpriteRenderer tempSprite in heroGo.GetComponentsInChildren<SpriteRenderer>())
                     {

@@ -133,7 +133,7 @@ public class QuestTJLUIControler : MonoBehaviour {
 		                                                       && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(weaponId));
 		if(giftdata != null &&
 		   !GameRunningData.Instance.WeaponsBuyFlag.Contains(Util.GetOriginalID(weaponId))){
-			GiftUIControl.Instance.ShowWUQI(giftdata);
+			GiftUIControl.Instance.ShowWUQI(giftdata, 1);
 		}else{
 			m_ShopUIControler.InvokeOpenShopToWeapon(weaponId);
 			gameObject.SetActive(false);

@@ -4,7 +4,9 @@ public class EventBus
 {
     public enum EventType
     {
-        Kill
+        Kill,
+        ZOMBIE_DIE = Kill,
+        KILL_CHARACTER = Kill
     };
 
     public System.Action<EventType, object> listeners;

@@ -6,7 +6,7 @@ public class Loot_Gold : Loot
     {
         base.Start();
         //目标是地图生存，金币的吸收距离更远一些
-        for (int i = 0; i < BattleScene.Instance.quest.objectives.Count; i++)
+        for (int i = 0; i < BattleScene.Instance.quest.objectives.Length; i++)
         {
             var obj = BattleScene.Instance.quest.objectives[i];
             if (obj is QuestObjective_Survive)

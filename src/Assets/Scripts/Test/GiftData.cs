@@ -140,3 +140,9 @@ public class GiftData
 
 
 }
+
+//GiftData.Type
+public static class Gift_Types
+{
+    public const int WUQI = 4;
+}

@@ -170,3 +170,13 @@ using System;
                         get;set;
                 }
      }
+
+public static class DataTables
+{
+    //LevelData.Type
+    public static class LevelDataType
+    {
+        public const int Quest = 1;
+        public const int Tjl = 2;
+    }
+}

@@ -24,7 +24,7 @@ public class BuyItem : MonoBehaviour {
 				if(!GameRunningData.Instance.LuckyGiftIsBuy){
 					GiftUIControl.Instance.ShowXINSHOU();
 				}else{
-					DialogUIControl.Instance.ShowBuyGemsDialogNoXINSHOU(true, priceGold, priceGem);
+					DialogUIControl.Instance.ShowBuyGemsDialogNoXINSHOU(true, priceGold, priceGem, false);
 				}
 			} else {
 				GameRunningData.Instance.GemSize -= priceGem;
@@ -41,7 +41,7 @@ public class BuyItem : MonoBehaviour {
 				if(!GameRunningData.Instance.LuckyGiftIsBuy){
 					GiftUIControl.Instance.ShowXINSHOU();
 				}else{
-					DialogUIControl.Instance.ShowBuyGemsDialogNoXINSHOU(true, priceGold, priceGem);
+					DialogUIControl.Instance.ShowBuyGemsDialogNoXINSHOU(true, priceGold, priceGem, false);
 				}
 			} else {
 				GameRunningData.Instance.GemSize -= priceGem;

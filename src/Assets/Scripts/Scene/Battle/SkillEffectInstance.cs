@@ -40,6 +40,7 @@ public class SkillEffectInstance : MonoBehaviour {
         Both = 2,
         Zombie = 3,    //僵尸面前
         Area = 4,      //领地内
+        Target = Hero,
 
     }
 

@@ -2,15 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-//支付结果回调
-public delegate void EventResultWithPayItem(PayItem product);
-public delegate void EventResultWithPayItemResult(PayItem product, bool success, string FailCode);
-
-public enum PAY_CHANNEL
-{
-	PC_MM_WEAK,
-}
-
 //应用内部支付管理
 public class PGIAPManager : MonoBehaviour
 {
