@@ -106,16 +106,7 @@ public class SpringPanel : MonoBehaviour
 
 public static class RealTime
 {
-	static float last, delta;
-	static int frame = -1;
-	public static float deltaTime
-	{
-		get
-		{
-			if (frame != Time.frameCount) { frame = Time.frameCount; delta = Time.realtimeSinceStartup - last; last = Time.realtimeSinceStartup; }
-			return delta;
-		}
-	}
+	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }
 
 public abstract class UITweener : MonoBehaviour
@@ -130,7 +121,7 @@ public abstract class UITweener : MonoBehaviour
 	public void PlayReverse() { forward = false; elapsed = 0; enabled = true; }
 	void Update()
 	{
-		elapsed += Time.deltaTime;
+		elapsed += RealTime.deltaTime;
 		float f = duration > 0 ? Mathf.Clamp01((elapsed - delay) / duration) : 1;
 		if (elapsed < delay) return;
 		Sample(forward ? f : 1 - f);

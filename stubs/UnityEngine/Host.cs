@@ -52,7 +52,11 @@ namespace UnityEngine
 		public static event Action<string> LevelLoaded;
 
 		// ---- registry (Unity's build settings and the project's assets) ----
-		public static void RegisterScene(string name, Action build) { scenes[name] = build; sceneOrder.Add(name); }
+		public static void RegisterScene(string name, Action build)
+		{
+			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
+			scenes[name] = build;
+		}
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; }
 		public static string FirstScene { get { return sceneOrder[0]; } }
 
@@ -80,12 +84,18 @@ namespace UnityEngine
 		{
 			objects.Clear(); coroutines.Clear(); timers.Clear(); doomed.Clear(); built.Clear();
 			pendingLevel = null; pendingOperation = null; building = 0; fixedClock = 0;
-			Exceptions.Clear(); QuitRequested = false;
+			Exceptions.Clear(); QuitRequested = false; LevelLoaded = null;
+			Application.loadedLevelName = null;
 			Time.reset();
 			Input.axes.Clear();
 		}
 
 		internal static IEnumerable<GameObject> Objects() { return objects.Where(g => !g.destroyed).ToList(); }
+		/// <summary>The scene's top objects, as the hierarchy window lists them.</summary>
+		public static GameObject[] Roots() { return Objects().Where(g => g.transform.parent == null).ToArray(); }
+
+		/// <summary>The program ends: every live behaviour gets OnApplicationQuit.</summary>
+		public static void Quit() { each("OnApplicationQuit"); }
 		internal static void Created(GameObject go) { if (!go.isAsset) objects.Add(go); }
 
 		internal static Type FindType(string name)
@@ -102,16 +112,15 @@ namespace UnityEngine
 		internal static void Refresh(GameObject go)
 		{
 			if (building > 0 || go.isAsset || go.destroyed) return;
-			bool active = go.activeInHierarchy;
 			foreach (Component c in go.components.ToList())
 			{
 				Behaviour b = c as Behaviour;
 				if (b == null || b.destroyed) continue;
-				if (active && !b.awoken) { b.awoken = true; Call(b, "Awake", null); }
-				bool on = active && b.enabled && b.awoken;
+				if (go.activeInHierarchy && !b.awoken) { b.awoken = true; Call(b, "Awake", null); }
+				bool on = go.activeInHierarchy && b.enabled && b.awoken && !b.destroyed;
 				if (on && !b.live) { b.live = true; Call(b, "OnEnable", null); }
 				else if (!on && b.live) { b.live = false; Call(b, "OnDisable", null); }
-				if (!active && b is MonoBehaviour) StopCoroutines((MonoBehaviour)b);
+				if (!go.activeInHierarchy && b is MonoBehaviour) StopCoroutines((MonoBehaviour)b);
 			}
 			foreach (Transform child in go.transform.children.ToList()) Refresh(child.gameObject);
 		}
@@ -209,7 +218,7 @@ namespace UnityEngine
 		{
 			Time.advance(dt);
 			foreach (Behaviour b in live())
-				if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start", null); }
+				if (b.live && !b.started && !b.destroyed && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start", null); }
 			fixedClock += Time.deltaTime;
 			while (fixedClock >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
 			{

@@ -143,10 +143,11 @@ namespace UnityEngine
 			}
 			if (name.Contains("/"))
 			{
+				string[] parts = name.Split(new[] { '/' }, 2);
 				foreach (GameObject g in Host.Objects())
 				{
-					if (!g.activeInHierarchy) continue;
-					Transform t = g.transform.Find(name);
+					if (g.name != parts[0] || !g.activeInHierarchy) continue;
+					Transform t = g.transform.Find(parts[1]);
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				return null;

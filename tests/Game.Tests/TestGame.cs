@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -28,10 +27,52 @@ namespace Game.Tests
 			Host.Reset();
 			PlayerPrefs.Reload();
 			CarrierBilling.AnswerPaid = false;
+			TalkingDataGA.Calls.Clear();
 			foreach (Type t in typeof(GameRunningData).Assembly.GetTypes())
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
+					if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+						|| typeof(Delegate).IsAssignableFrom(f.FieldType)))
 						f.SetValue(null, null);
+		}
+
+		/// <summary>Starts the Player (not in real time) and waits for the main menu.</summary>
+		public static Player Start()
+		{
+			Restart();
+			Player player = new Player(false);
+			player.Wait(1);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			return player;
+		}
+
+		/// <summary>A player who finished the tutorial, with what the test sets, then the game started again.</summary>
+		public static Player Returning(Action<GameRunningData> set = null)
+		{
+			FreshInstall();
+			GameRunningData.Instance.CurrLevel = 0;
+			if (set != null) set(GameRunningData.Instance);
+			GameRunningData.Save();
+			return Start();
+		}
+
+		public static GameObject Find(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			Assert.True(go != null, "no active object at " + path);
+			return go;
+		}
+
+		public static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+		public static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+		/// <summary>What the game wrote to its log while act ran.</summary>
+		public static string Log(Action act)
+		{
+			TextWriter old = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try { act(); } finally { Console.SetOut(old); }
+			return log.ToString();
 		}
 	}
 }

@@ -114,7 +114,7 @@ public class ServerTime : MonoBehaviour
 
         //缺点：服务器到期后失效
 
-        string url = "http://203.0.113.10/plugin/servertime.php";
+        string url = Environment.GetEnvironmentVariable("SERVER_TIME_URL") ?? "http://203.0.113.10/plugin/servertime.php";
 
 
 
