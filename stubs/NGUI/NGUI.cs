@@ -10,6 +10,8 @@ public class EventDelegate : ICopiedWith
 	public delegate void Callback();
 	public MonoBehaviour target;
 	public string methodName;
+	/// <summary>The values the inspector gives the method (NGUI's parameters).</summary>
+	public object[] arguments;
 	Callback callback;
 
 	public EventDelegate(Callback call) { callback = call; }
@@ -18,11 +20,16 @@ public class EventDelegate : ICopiedWith
 	public void Execute()
 	{
 		if (callback != null) callback();
-		else if (target != null) target.GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(target, null);
+		else if (target != null)
+		{
+			try { target.GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(target, arguments); }
+			catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+		}
 	}
 	public object CopyWith(Func<object, object> map)
 	{
-		return callback != null ? new EventDelegate(callback) : new EventDelegate((MonoBehaviour)map(target), methodName);
+		if (callback != null) return new EventDelegate(callback);
+		return new EventDelegate((MonoBehaviour)map(target), methodName) { arguments = arguments == null ? null : arguments.Select(map).ToArray() };
 	}
 
 	public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }

@@ -87,7 +87,7 @@ public class Player
 		else go.SendMessage(message, value);
 	}
 
-	static void Show(string path)
+	public static void Show(string path)
 	{
 		if (path.Length == 0)
 			foreach (GameObject root in Host.Roots()) Print(root.transform, 0);

@@ -95,6 +95,8 @@ namespace UnityEngine
 			}
 			if (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))
 				return Host.Prefab(path) ?? Host.Placeholder(path);
+			if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+				return (Host.Prefab(path) ?? Host.Placeholder(path)).GetComponent(systemTypeInstance);
 			Object blank = (Object)Activator.CreateInstance(systemTypeInstance);
 			blank.name = Path.GetFileName(path);
 			return blank;

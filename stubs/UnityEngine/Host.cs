@@ -74,9 +74,11 @@ namespace UnityEngine
 		}
 		internal static GameObject Placeholder(string path)
 		{
+			GameObject go;
+			if (built.TryGetValue(path, out go)) return go;
 			bool was = buildingAsset;
 			buildingAsset = true;
-			try { return new GameObject(path.Substring(path.LastIndexOf('/') + 1)); } finally { buildingAsset = was; }
+			try { return built[path] = new GameObject(path.Substring(path.LastIndexOf('/') + 1)); } finally { buildingAsset = was; }
 		}
 
 		/// <summary>Clears every object, timer and cached prefab: a fresh start of the program.</summary>

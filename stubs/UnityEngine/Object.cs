@@ -7,7 +7,8 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name = "";
+		string _name = "";
+		public virtual string name { get { return _name; } set { _name = value; } }
 		internal bool destroyed;
 
 		public static bool operator ==(Object a, Object b)
@@ -159,7 +160,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		GameObject owner;
-		internal virtual void attach(GameObject go) { owner = go; name = go.name; }
+		internal virtual void attach(GameObject go) { owner = go; }
+		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }

@@ -16,7 +16,7 @@ namespace Game.Tests
 			FreshInstall();
 			Start();
 			Assert.False(Shown(Menu + "Gift"));
-			Assert.Empty(Host.Exceptions);
+			AssertNoErrors();
 
 			Returning();
 			Assert.Contains("0.1", Text(Menu + "Gift"));
@@ -123,7 +123,7 @@ namespace Game.Tests
 			Start();
 			Assert.True(GameRunningData.Instance.LuckyGiftIsBuy);
 			Assert.Equal(5, GameRunningData.Instance.GrenadesCount);
-			Assert.Empty(Host.Exceptions);
+			AssertNoErrors();
 		}
 
 		[Fact]

@@ -63,7 +63,19 @@ namespace Game.Tests
 		}
 
 		public static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+		/// <summary>Fails with the errors the game raised, if any.</summary>
+		public static void AssertNoErrors()
+		{
+			if (Host.Exceptions.Count > 0) Assert.Fail(string.Join("\n\n", Host.Exceptions));
+		}
+
 		public static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+		/// <summary>Fails with what the scene shows unless path is shown.</summary>
+		public static void AssertShown(string path)
+		{
+			if (!Shown(path)) Assert.Fail(path + " is not shown; the scene:\n" + Log(() => Player.Show("")) + string.Join("\n", Host.Exceptions));
+		}
 
 		/// <summary>What the game wrote to its log while act ran.</summary>
 		public static string Log(Action act)

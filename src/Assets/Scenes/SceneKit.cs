@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -68,26 +68,28 @@ public static class SceneKit
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>The panel children that GiftUIControl shows, by name, with the children each Show* looks up.</summary>
-	public static void GiftPanels(Transform other)
+	/// <summary>The panels GiftUIControl shows, by name, with the children each Show* looks up.</summary>
+	static readonly Dictionary<string, string[]> giftLayouts = new Dictionary<string, string[]>
 	{
-		GiftPanel(other, "FUBEN", "Grenade", "TJL", "Price");
-		GiftPanel(other, "DAOJV", "Grenade", "MedKit", "Price", "Tips");
-		GiftPanel(other, "XINSHOU", "Grenade", "MedKit", "Price:Original_Price,Present_Price");
-		GiftPanel(other, "XINREN", "Grenade", "MedKit");
-		GiftPanel(other, "FUHUO", "Grenade", "MedKit", "Price");
-		GiftPanel(other, "WUQI", "Gold", "Weapon:Root", "Price");
-		GiftPanel(other, "CHAOZHI", "Weapon:Root", "Hero:Root", "Price", "Tips");
-		GiftPanel(other, "HUANGJIN", "Weapon1:Own,Root", "Weapon2:Own,Root", "Hero1:Own,Root", "Hero2:Own,Root", "Price", "Tips");
-	}
+		{ "FUBEN", new[] { "Grenade", "TJL", "Price" } },
+		{ "DAOJV", new[] { "Grenade", "MedKit", "Price", "Tips" } },
+		{ "XINSHOU", new[] { "Grenade", "MedKit", "Price:Original_Price,Present_Price" } },
+		{ "XINREN", new[] { "Grenade", "MedKit" } },
+		{ "FUHUO", new[] { "Grenade", "MedKit", "Price" } },
+		{ "WUQI", new[] { "Gold", "Weapon:Root", "Price" } },
+		{ "CHAOZHI", new[] { "Weapon:Root", "Hero:Root", "Price", "Tips" } },
+		{ "HUANGJIN", new[] { "Weapon1:Own,Root", "Weapon2:Own,Root", "Hero1:Own,Root", "Hero2:Own,Root", "Price", "Tips" } },
+	};
 
-	static void GiftPanel(Transform other, string name, params string[] children)
+	/// <summary>A gift panel laid out as the gift named layout, with its Ok button and texts; hidden under a parent.</summary>
+	public static GameObject GiftPanel(Transform parent, string name, string layout)
 	{
-		Transform panel = Node(other, name).transform;
-		Labels(panel, children);
+		Transform panel = Labels(Node(parent, name).transform, giftLayouts[layout]);
 		Button(panel, "Ok", null, null);
 		Labels(panel, "Text1", "Text2", "Text3", "Text4");
-		panel.gameObject.SetActive(false);
+		if (parent != null)
+			panel.gameObject.SetActive(false);
+		return panel.gameObject;
 	}
 
 	/// <summary>The services every scene has: the loading screen and the gift, buy and reward popups.</summary>
@@ -100,7 +102,8 @@ public static class SceneKit
 		gift.Tip = Label(gift.transform, "Tip");
 		gift.CloseButton = Button(gift.transform, "Close", gift, "OnCloseClick").gameObject;
 		gift.OtherTransform = Node(gift.transform, "Other").transform;
-		GiftPanels(gift.OtherTransform);
+		foreach (string layout in giftLayouts.Keys)
+			GiftPanel(gift.OtherTransform, layout, layout);
 
 		DialogUIControl dialog = Popup<DialogUIControl>(uiRoot, "Dialog");
 		dialog.OtherTransform = Node(dialog.transform, "Other").transform;

@@ -83,10 +83,6 @@ public static partial class Scenes
 		Node<ServerTime>(null, "ServerTime");
 	}
 
-	static void Level()
-	{
-	}
-
 	static void Battle()
 	{
 	}
