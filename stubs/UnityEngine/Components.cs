@@ -57,21 +57,26 @@ namespace UnityEngine
 	}
 
 	/// <summary>Animation events: the game's scene and prefab code declares, for a trigger, bool or integer
-	/// parameter (or "" for the state the animator starts in), after how long which message is sent to this object.</summary>
+	/// parameter (or "" for the state the animator starts in), after how long which message (with its string
+	/// argument, if any) is sent to this object. unscaledTime plays on while the game is paused (Unity's update mode).</summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
+		public bool unscaledTime;
 		[SerializeField] List<AnimationEvent> events = new List<AnimationEvent>();
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-		public void AddEvent(string when, float after, string message) { events.Add(new AnimationEvent { when = when, after = after, message = message }); }
+		public void AddEvent(string when, float after, string message, string argument = null)
+		{
+			events.Add(new AnimationEvent { when = when, after = after, message = message, argument = argument });
+		}
 		public object GetParameter(string name) { object v; return parameters.TryGetValue(name, out v) ? v : null; }
 
 		void OnEnable() { fire(""); }
-		internal void fire(string when)
+		void fire(string when)
 		{
 			foreach (AnimationEvent e in events.Where(e => e.when == when).ToList())
-				Host.Later(this, e.after / (speed > 0 ? speed : 1), () => gameObject.SendMessage(e.message));
+				Host.Later(this, e.after / (speed > 0 ? speed : 1), () => gameObject.SendMessage(e.message, e.argument), unscaledTime);
 		}
 		public void SetTrigger(string name) { parameters[name] = true; fire(name); }
 		public void ResetTrigger(string name) { parameters[name] = false; }
@@ -79,7 +84,7 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { parameters[name] = value; fire(name + "=" + value); }
 	}
 	[Serializable]
-	public class AnimationEvent { public string when, message; public float after; }
+	public class AnimationEvent { public string when, message, argument; public float after; }
 
 	public class Animation : Behaviour
 	{
@@ -121,8 +126,17 @@ namespace UnityEngine
 		public Vector2 velocity;
 	}
 
-	internal static class Physics2D
+	public static class Physics2D
 	{
+		static readonly HashSet<int> ignored = new HashSet<int>();
+		/// <summary>The project's layer collision matrix: layers that pass through each other.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+			if (ignore) ignored.Add(key); else ignored.Remove(key);
+		}
+		static bool collides(GameObject a, GameObject b) { return !ignored.Contains(Math.Min(a.layer, b.layer) * 32 + Math.Max(a.layer, b.layer)); }
+
 		static readonly HashSet<Tuple<BoxCollider2D, BoxCollider2D>> touching = new HashSet<Tuple<BoxCollider2D, BoxCollider2D>>();
 		internal static void step(float dt)
 		{
@@ -134,7 +148,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Length; j++)
 				{
 					BoxCollider2D a = all[i], b = all[j];
-					if (a.gameObject == b.gameObject || !overlap(a.bounds, b.bounds)) continue;
+					if (a.gameObject == b.gameObject || !collides(a.gameObject, b.gameObject) || !overlap(a.bounds, b.bounds)) continue;
 					var pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (touching.Contains(pair)) continue;

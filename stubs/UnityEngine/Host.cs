@@ -34,10 +34,12 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
+		static readonly List<KeyValuePair<float, Action>> realTimers = new List<KeyValuePair<float, Action>>();
 		static readonly List<KeyValuePair<float, Object>> doomed = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
+		static readonly Dictionary<string, Func<string, GameObject>> folders = new Dictionary<string, Func<string, GameObject>>();
 		static readonly Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
 		static string pendingLevel;
 		static AsyncOperation pendingOperation;
@@ -58,6 +60,8 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; }
+		/// <summary>Every prefab under folder (a path ending in '/') is built by build from its name, unless registered itself.</summary>
+		public static void RegisterPrefabs(string folder, Func<string, GameObject> build) { folders[folder] = build; }
 		public static string FirstScene { get { return sceneOrder[0]; } }
 
 		internal static GameObject Prefab(string path)
@@ -65,7 +69,12 @@ namespace UnityEngine
 			GameObject go;
 			if (built.TryGetValue(path, out go)) return go;
 			Func<GameObject> build;
-			if (!prefabs.TryGetValue(path, out build)) return null;
+			if (!prefabs.TryGetValue(path, out build))
+			{
+				string folder = folders.Keys.Where(f => path.StartsWith(f)).OrderByDescending(f => f.Length).FirstOrDefault();
+				if (folder == null) return null;
+				build = () => folders[folder](path.Substring(path.LastIndexOf('/') + 1));
+			}
 			bool was = buildingAsset;
 			buildingAsset = true;
 			try { go = build(); } finally { buildingAsset = was; }
@@ -84,7 +93,7 @@ namespace UnityEngine
 		/// <summary>Clears every object, timer and cached prefab: a fresh start of the program.</summary>
 		public static void Reset()
 		{
-			objects.Clear(); coroutines.Clear(); timers.Clear(); doomed.Clear(); built.Clear();
+			objects.Clear(); coroutines.Clear(); timers.Clear(); realTimers.Clear(); doomed.Clear(); built.Clear();
 			pendingLevel = null; pendingOperation = null; building = 0; fixedClock = 0;
 			Exceptions.Clear(); QuitRequested = false; LevelLoaded = null;
 			Application.loadedLevelName = null;
@@ -202,9 +211,12 @@ namespace UnityEngine
 			c.done = true;
 		}
 
-		internal static void Later(Component owner, float seconds, Action action)
+		internal static void Later(Component owner, float seconds, Action action, bool unscaled = false)
 		{
-			timers.Add(new KeyValuePair<float, Action>(Time.time + seconds, () => { if (owner != null && owner.gameObject.activeInHierarchy) action(); }));
+			Behaviour b = owner as Behaviour;
+			Action guarded = () => { if (owner != null && owner.gameObject.activeInHierarchy && (b == null || b.enabled)) action(); };
+			if (unscaled) realTimers.Add(new KeyValuePair<float, Action>(Time.realtimeSinceStartup + seconds, guarded));
+			else timers.Add(new KeyValuePair<float, Action>(Time.time + seconds, guarded));
 		}
 
 		internal static void Post(Action action) { timers.Add(new KeyValuePair<float, Action>(Time.time, action)); }
@@ -239,6 +251,11 @@ namespace UnityEngine
 			foreach (var t in timers.Where(t => t.Key <= Time.time).ToList())
 			{
 				timers.Remove(t);
+				try { t.Value(); } catch (Exception e) { report(e); }
+			}
+			foreach (var t in realTimers.Where(t => t.Key <= Time.realtimeSinceStartup).ToList())
+			{
+				realTimers.Remove(t);
 				try { t.Value(); } catch (Exception e) { report(e); }
 			}
 			each("LateUpdate");

@@ -30,7 +30,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The day's sign-in is taken and the beginner gift bought: nothing pops up on arrival.</summary>
-		public static void Settled(GameRunningData d)
+		internal static void Settled(GameRunningData d)
 		{
 			d.ShowDailyAwards = Util.GetCurrentTime();
 			d.DailyAwardsHasReceived = true;

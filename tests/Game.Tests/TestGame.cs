@@ -28,9 +28,11 @@ namespace Game.Tests
 			PlayerPrefs.Reload();
 			CarrierBilling.AnswerPaid = false;
 			TalkingDataGA.Calls.Clear();
+			foreach (FieldInfo f in typeof(SimInput).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+				((System.Collections.IDictionary)f.GetValue(null)).Clear();
 			foreach (Type t in typeof(GameRunningData).Assembly.GetTypes())
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+					if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || t == typeof(DataManager) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
 						|| typeof(Delegate).IsAssignableFrom(f.FieldType)))
 						f.SetValue(null, null);
 		}

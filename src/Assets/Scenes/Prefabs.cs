@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using static SceneKit;
 
@@ -18,15 +17,10 @@ public static partial class Scenes
 		Prefab("Prefab/UI/HeroModel", HeroModelPrefab);
 		Prefab("Prefab/UI/BuyBox", () => BuyBoxPrefab("BuyBox"));
 		Prefab("Prefab/UI/BuyBoxBig", () => BuyBoxPrefab("BuyBoxBig"));
-		foreach (int street in DataManager.StreetDatas.Objects.Select(s => s.StreetId).Distinct())
-			foreach (string thumb in new[] { "/Thumb1", "/Thumb2" })
-				Prefab("Prefab/Scene/" + street + thumb, () => Sprites("Thumb"));
-		foreach (HeroData hero in DataManager.Heroes.Objects)
-			if (hero.Id < 100)
-				Prefab("Prefab/Heroes/Head/Hero" + hero.Id, () => Sprites("Head"));
-		foreach (WeaponData weapon in DataManager.Weapons.Objects)
-			if (weapon.Id < 100)
-				Prefab("Prefab/Weapons/UI/" + weapon.PrefabName, () => Sprites("Icon"));
+		Host.RegisterPrefabs("Prefab/Scene/", name => Sprites(name));
+		Host.RegisterPrefabs("Prefab/Heroes/Head/", name => Sprites(name));
+		Host.RegisterPrefabs("Prefab/Weapons/UI/", name => Sprites(name));
+		BattlePrefabs();
 	}
 
 	/// <summary>A picture made of sprites: one on the root and one under it (art is blank).</summary>

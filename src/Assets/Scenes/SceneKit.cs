@@ -114,7 +114,9 @@ public static class SceneKit
 		Button(weapon, "Close", dialog, "OnCloseClick");
 		foreach (string buy in new[] { "BuyGold", "BuyGem" })
 		{
-			Transform panel = Labels(Node(dialog.OtherTransform, buy).transform, "Title", "Label", "Count", "Gem", "Ammo", "Ammo2");
+			Transform panel = Labels(Node(dialog.OtherTransform, buy).transform, "Title", "Label", "Count", "Gem", "Ammo", "Ammo2:Label2");
+			Inactive(panel.Find("Ammo").gameObject);
+			Inactive(panel.Find("Ammo2").gameObject);
 			Button(panel, "Ok", null, null);
 			Button(panel, "Close", dialog, "OnCloseClick");
 		}

@@ -15,7 +15,15 @@ public static partial class Scenes
 		Host.RegisterScene("Level", Level);
 		Host.RegisterScene("Battle", Battle);
 		RegisterPrefabs();
+		// the project's layer collision matrix: bullets pass through their own side
+		Physics2D.IgnoreLayerCollision(HeroLayer, HeroBulletLayer);
+		Physics2D.IgnoreLayerCollision(HeroBulletLayer, HeroBulletLayer);
+		Physics2D.IgnoreLayerCollision(HeroBulletLayer, EnemyBulletLayer);
+		Physics2D.IgnoreLayerCollision(EnemyLayer, EnemyBulletLayer);
+		Physics2D.IgnoreLayerCollision(EnemyBulletLayer, EnemyBulletLayer);
 	}
+
+	const int HeroLayer = 8, EnemyLayer = 9, HeroBulletLayer = 10, EnemyBulletLayer = 11;
 
 	static partial void RegisterPrefabs();
 
@@ -26,10 +34,14 @@ public static partial class Scenes
 		logo.nextSceneName = "MainMenu";
 	}
 
+	/// <summary>NGUI's root: one UI unit a pixel of a 720 pixel high screen, seen by the UI camera.</summary>
 	static Transform UIRoot()
 	{
 		Transform root = Node(null, "UI Root").transform;
-		Node<Camera>(root, "Camera").gameObject.AddComponent<UICamera>();
+		root.localScale = Vector3.one * (2f / 720);
+		Camera camera = Node<Camera>(root, "Camera");
+		camera.orthographicSize = 1;
+		camera.gameObject.AddComponent<UICamera>();
 		return root;
 	}
 
@@ -83,7 +95,4 @@ public static partial class Scenes
 		Node<ServerTime>(null, "ServerTime");
 	}
 
-	static void Battle()
-	{
-	}
 }
