@@ -9,7 +9,7 @@ namespace Game.Tests
 	public class BattleTests
 	{
 		static readonly int[] Guides = { 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 21, 22, 23, 24 };
-		static Hero hero { get { return BattleScene.Instance.hero; } }
+		internal static Hero hero { get { return BattleScene.Instance.hero; } }
 
 		/// <summary>A returning player, past the guides, accepts a level on the map (its zone shows the next level).</summary>
 		public static Player Fight(int level, Action<GameRunningData> set = null)
@@ -30,7 +30,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs the game until done answers true (at most seconds of game time).</summary>
-		static void Until(Player player, Func<bool> done, float seconds = 60)
+		internal static void Until(Player player, Func<bool> done, float seconds = 60)
 		{
 			for (float t = 0; t < seconds && !done(); t += Player.FrameTime) player.Frame();
 			Assert.True(done(), "not reached in " + seconds + " s; hero " + hero.transform.position + " life " + hero.life
@@ -38,13 +38,14 @@ namespace Game.Tests
 				+ "\n" + string.Join("\n", Host.Exceptions));
 		}
 
-		static Zombie[] Zombies() { return BattleScene.Instance.GetEnemies().OfType<Zombie>().Where(z => !z.Dying).ToArray(); }
+		internal static Zombie[] Zombies() { return BattleScene.Instance.GetEnemies().OfType<Zombie>().Where(z => !z.Dying).ToArray(); }
 
 		/// <summary>Plays as a player would until done: shoots the zombie in front, lines up with it, else walks right.</summary>
-		static void Play(Player player, Func<bool> done, float seconds)
+		internal static void Play(Player player, Func<bool> done, float seconds)
 		{
 			bool firing = false;
 			string walking = "";
+			float tapped = Time.time;
 			float range = hero.GetWeaponData(hero.weaponIndex).RangeX;
 			for (float t = 0; t < seconds && !done(); t += Player.FrameTime)
 			{
@@ -52,7 +53,7 @@ namespace Game.Tests
 				Vector3 d = target == null ? Vector3.zero : target.transform.position - hero.transform.position;
 				bool fire = target != null && d.x >= 0 && d.x <= range && Mathf.Abs(d.y) <= 0.5f;
 				string walk = fire ? "" : target == null || d.x > range ? "Horizontal 1" : Mathf.Abs(d.y) > 0.3f ? "Vertical " + Math.Sign(d.y) : d.x < 0 ? "Horizontal -1" : "";
-				if (fire != firing) player.Execute((fire ? "press" : "release") + " UI Root/HUD/Fire");
+				if (fire != (SimInput.GetAxis("Fire") != 0)) player.Execute((fire ? "press" : "release") + " UI Root/HUD/Fire");
 				if (walk != walking)
 				{
 					if (walking != "") player.Execute("axis " + walking.Split(' ')[0] + " 0");
@@ -60,6 +61,12 @@ namespace Game.Tests
 				}
 				firing = fire;
 				walking = walk;
+				GuideData step = GuideUIControler.m_pIns.currGuide;
+				if (step != null && step.TouchScreen && Time.time - tapped > 1)
+				{
+					tapped = Time.time;
+					player.Execute("click UI Root/Guide");
+				}
 				player.Frame();
 			}
 			if (firing) player.Execute("release UI Root/HUD/Fire");
@@ -235,8 +242,11 @@ namespace Game.Tests
 			Until(player, () => hero.life < hero.lifeMax, 30);
 			Assert.True(BattleScene.Instance.lifeBar.GetComponent<UI2DSprite>().fillAmount < 1);
 			AssertShown("UI Root/Effect_Damaged");
+			Play(player, () => Zombies().Any(z => z.defenceType == 4), 60);
+			player.Execute("release UI Root/HUD/Fire");
 			bool slammed = false;
-			Play(player, () => slammed |= hero.GetComponentsInChildren<SkillEffectInstance>().Length > 0, 90);
+			Until(player, () => slammed |= hero.GetComponentsInChildren<SkillEffectInstance>().Length > 0, 30);
+			Assert.False(hero.Dying);
 			Assert.Equal("skill1", Zombies().Single(z => z.defenceType == 4).castingSkill.id);
 			AssertNoErrors();
 		}

@@ -53,7 +53,7 @@ public static partial class Scenes
 		Button(battle.pausePanel.transform, "Resume", battle, "TogglePause");
 		Button(battle.pausePanel.transform, "Back", battle, "Back");
 		Inactive(battle.pausePanel.gameObject);
-		battle.missionComplete = Node(root, "MissionComplete");
+		battle.missionComplete = Button(root, "MissionComplete", battle, "Complete").gameObject;
 		battle.statsPanel = StatsPanels(root);
 		battle.m_PanelGuide = Guide(root).gameObject;
 		Services(root);
@@ -111,12 +111,62 @@ public static partial class Scenes
 		return buy;
 	}
 
+	/// <summary>The after-battle panels: win with rewards and the end card draw, lose with the recommendation.</summary>
 	static BattleStatsPanelController StatsPanels(Transform root)
 	{
 		BattleStatsPanelController stats = Node<BattleStatsPanelController>(root, "StatsPanel");
-		stats.TouchText = Label(stats.transform, "TouchText").gameObject;
-		stats._battleStatsPanelWin = Node<BattleStatsPanelWin>(stats.transform, "Win");
-		stats._battleStatsPanelLose = Node<BattleStatsPanelLose>(stats.transform, "Lose");
+		Transform s = stats.transform;
+		Animator panelDown = stats.gameObject.AddComponent<Animator>();
+		panelDown.unscaledTime = true;
+		panelDown.AddEvent("", 1f, "PanelDownFinish");
+		panelDown.AddEvent("", 1.2f, "PanelScoreIconsDown");
+		stats.TouchText = Label(s, "TouchText").gameObject;
+		Button(s, "Continue", stats, "OnClickContinue");
+
+		BattleStatsPanelWin win = Node<BattleStatsPanelWin>(s, "Win");
+		Transform w = win.transform;
+		win.lifeLabel = Label(w, "Life");
+		win.timeLabel = Label(w, "Time");
+		win.hitRateLabel = Label(w, "HitRate");
+		win.coinLabel = Label(w, "Coin");
+		win.gemLabel = Label(w, "Gem");
+		win.scoreIcons = Labels(Node(w, "Score").transform, "C", "B", "A", "S");
+		win.HeroFragment = Labels(Node(w, "HeroFragment").transform, "Root", "DNA", "Lock");
+		win.WeaponFragment = Labels(Node(w, "WeaponFragment").transform, "Root", "Lock", "Sprite:1,2,3,4");
+		win.endSlot = EndSlot(s);
+		stats._battleStatsPanelWin = win;
+
+		BattleStatsPanelLose lose = Node<BattleStatsPanelLose>(s, "Lose");
+		lose.dead = Node(lose.transform, "Dead");
+		lose.content = Label(lose.transform, "Content").gameObject;
+		lose.recommend = Labels(Node(lose.transform, "Recommend").transform, "WeaponTip", "WeaponBar", "HeroBar",
+			"Price:Money,Gem,Gold", "OriginalPrice:Money,Gem,Gold", "limited time discount！").gameObject;
+		Button(lose.transform, "BuyButton", stats, "OnBuyClick");
+		stats._battleStatsPanelLose = lose;
 		return Inactive(stats.gameObject).GetComponent<BattleStatsPanelController>();
+	}
+
+	/// <summary>The card draw: six general and six high cards, revealed, turned back, then open to a tap.</summary>
+	static BattleStatsPanelEndSlot EndSlot(Transform parent)
+	{
+		BattleStatsPanelEndSlot slot = Node<BattleStatsPanelEndSlot>(parent, "EndSlot");
+		Animator cards = slot.gameObject.AddComponent<Animator>();
+		cards.unscaledTime = true;
+		cards.AddEvent("Play", 0.5f, "ShowAll");
+		cards.AddEvent("Play", 2.5f, "ShowOver");
+		cards.AddEvent("Play", 3f, "Can_Click");
+		slot.item_Transform = Resources.Load<GameObject>("Prefab/Effect/DayItem").transform;
+		slot.General = Node(slot.transform, "General").transform;
+		slot.High = Node(slot.transform, "High").transform;
+		for (int i = 1; i <= 6; i++)
+		{
+			Node<EndSlotUI>(slot.General, "General" + i);
+			Node<EndSlotUI>(slot.High, "High" + i);
+		}
+		slot.generalsPrice = Label(slot.transform, "GeneralPrice");
+		Node(slot.generalsPrice.transform, "IconCoin");
+		slot.highssPrice = Label(slot.transform, "HighPrice");
+		Button(slot.transform, "Close", slot, "Close");
+		return Inactive(slot.gameObject).GetComponent<BattleStatsPanelEndSlot>();
 	}
 }

@@ -47,12 +47,13 @@ public static partial class Scenes
 		return street.gameObject;
 	}
 
+	/// <summary>A prize of the sign-in, the slot machine and the end card draw: one labelled child per item type.</summary>
 	static GameObject DayItem()
 	{
 		Transform item = Node(null, "DayItem").transform;
 		foreach (string name in new[] { "SlotGold", "SlotGem", "SlotCharacterFragment", "SlotMedical", "SlotGrenade", "SlotCharacter", "SlotWeapon" })
-			Labels(item, name + ":Root");
-		Labels(item, "SlotWeaponFragment:Root,Which");
+			Labels(item, name + ":Root,Text");
+		Labels(item, "SlotWeaponFragment:Root,Which,Text");
 		Labels(item.Find("SlotWeaponFragment/Which"), "1", "2", "3", "4");
 		return item.gameObject;
 	}
