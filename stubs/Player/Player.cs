@@ -2,6 +2,7 @@
 // loads the first one and runs frames at a fixed rate, and turns typed commands (keyboard or a piped file) into the
 // player's taps, presses and keys:
 //   wait SECONDS | click PATH | press PATH [X Y] | release PATH | axis NAME VALUE | show [PATH] | quit
+// PATH is a GameObject.Find path; a part "Name[n]" is the n-th (from 0) active child of that name, for lists.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -80,9 +81,27 @@ public class Player
 		return true;
 	}
 
+	/// <summary>GameObject.Find, where a part "Name[n]" picks the n-th active child of that name.</summary>
+	public static GameObject Find(string path)
+	{
+		int bracket = path.IndexOf('[');
+		if (bracket < 0) return GameObject.Find(path);
+		int slash = path.LastIndexOf('/', bracket);
+		int close = path.IndexOf(']', bracket);
+		GameObject parent = GameObject.Find(path.Substring(0, slash));
+		if (parent == null) return null;
+		string name = path.Substring(slash + 1, bracket - slash - 1);
+		int n = int.Parse(path.Substring(bracket + 1, close - bracket - 1));
+		Transform child = Enumerable.Range(0, parent.transform.childCount).Select(parent.transform.GetChild)
+			.Where(c => c.name == name && c.gameObject.activeSelf).Skip(n).FirstOrDefault();
+		if (child == null || close == path.Length - 1) return child == null ? null : child.gameObject;
+		Transform rest = child.Find(path.Substring(close + 2));
+		return rest != null && rest.gameObject.activeInHierarchy ? rest.gameObject : null;
+	}
+
 	static void Send(string path, string message, object value)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Find(path);
 		if (go == null) Console.WriteLine("No active object at " + path);
 		else go.SendMessage(message, value);
 	}
@@ -93,7 +112,7 @@ public class Player
 			foreach (GameObject root in Host.Roots()) Print(root.transform, 0);
 		else
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			if (go == null) Console.WriteLine("No active object at " + path);
 			else Print(go.transform, 0);
 		}

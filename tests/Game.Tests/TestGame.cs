@@ -59,7 +59,7 @@ namespace Game.Tests
 
 		public static GameObject Find(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Player.Find(path);
 			Assert.True(go != null, "no active object at " + path);
 			return go;
 		}
@@ -71,7 +71,7 @@ namespace Game.Tests
 			if (Host.Exceptions.Count > 0) Assert.Fail(string.Join("\n\n", Host.Exceptions));
 		}
 
-		public static bool Shown(string path) { return GameObject.Find(path) != null; }
+		public static bool Shown(string path) { return Player.Find(path) != null; }
 
 		/// <summary>Fails with what the scene shows unless path is shown.</summary>
 		public static void AssertShown(string path)

@@ -58,9 +58,11 @@ public static partial class Scenes
 		return animator;
 	}
 
+	/// <summary>A hero, "Hero" and its id: Juese and the value gift show it without a battle to set its id.</summary>
 	static GameObject HeroPrefab(string name)
 	{
 		Hero hero = Node<Hero>(null, name);
+		hero.id = int.Parse(name.Substring("Hero".Length));
 		hero.gameObject.layer = HeroLayer;
 		Body(hero);
 		hero.weaponMount = Node(hero.transform.Find("Pivot"), "WeaponMount").transform;

@@ -42,7 +42,7 @@ public static partial class Scenes
 	/// <summary>The part (DNA) dialog: the ways to get a missing part, and building it.</summary>
 	static Transform PartDialog(Transform parent)
 	{
-		Transform dna = Labels(Node(parent, "DNADialog").transform, "Title", "Text1", "Text2", "Price", "HeadRoot");
+		Transform dna = Labels(Node(parent, "DNADialog").transform, "Title", "Text1", "Text2", "Price:Gold,Gem,Money", "HeadRoot");
 		foreach (string way in new[] { "Slot", "EndSlot", "Map", "TJL", "Build" })
 		{
 			Transform t = Label(dna, way).transform;
