@@ -90,7 +90,7 @@ namespace UnityEngine
 			try { return built[path] = new GameObject(path.Substring(path.LastIndexOf('/') + 1)); } finally { buildingAsset = was; }
 		}
 
-		/// <summary>Clears every object, timer and cached prefab: a fresh start of the program.</summary>
+		/// <summary>Clears every object, timer and cached prefab: a fresh start of the program (with a fixed random seed, so a run repeats).</summary>
 		public static void Reset()
 		{
 			objects.Clear(); coroutines.Clear(); timers.Clear(); realTimers.Clear(); doomed.Clear(); built.Clear();
@@ -98,6 +98,7 @@ namespace UnityEngine
 			Exceptions.Clear(); QuitRequested = false; LevelLoaded = null;
 			Application.loadedLevelName = null;
 			Time.reset();
+			Random.reset();
 			Input.axes.Clear();
 		}
 
