@@ -106,11 +106,22 @@ public static partial class Scenes
 		return level;
 	}
 
-	static Animation LevelUp(Transform parent, string name)
+	/// <summary>What both upgrade panels have: one step, one key, the three level-up animations and a close button.</summary>
+	static void UpgradeButtons(MonoBehaviour up, out GameObject upgrade, out GameObject oneKey, out Animation levelUp1, out Animation levelUp2, out Animation levelUp3)
 	{
-		Animation animation = Node<Animation>(parent, name);
-		animation.playAutomatically = false;
-		return animation;
+		Transform u = up.transform;
+		upgrade = Labels(Button(u, "UpgradeButton", up, "OnUpgradeClick").transform, "Tips", "Sprite").gameObject;
+		oneKey = Button(u, "OneKeyButton", up, "OnOneKeyFullClick").gameObject;
+		Animation[] levelUps = new Animation[3];
+		for (int i = 0; i < 3; i++)
+		{
+			levelUps[i] = Node<Animation>(u, "Level_Up" + (i + 1));
+			levelUps[i].playAutomatically = false;
+		}
+		levelUp1 = levelUps[0];
+		levelUp2 = levelUps[1];
+		levelUp3 = levelUps[2];
+		Button(u, "Close", null, null).onClick.Add(new EventDelegate(() => up.gameObject.SetActive(false)));
 	}
 
 	static PanelWeaponUpgradesControler WeaponUpgradePanel(Transform parent)
@@ -136,12 +147,7 @@ public static partial class Scenes
 		up.m_Gold = Label(u, "Gold");
 		up.m_Gem = Label(u, "Gem");
 		up.m_OneKeyText = Label(u, "OneKeyText");
-		up.m_Button_Upgrade = Labels(Button(u, "UpgradeButton", up, "OnUpgradeClick").transform, "Tips", "Sprite").gameObject;
-		up.f_Button_Upgrade = Button(u, "OneKeyButton", up, "OnOneKeyFullClick").gameObject;
-		up.Level_Up1 = LevelUp(u, "Level_Up1");
-		up.Level_Up2 = LevelUp(u, "Level_Up2");
-		up.Level_Up3 = LevelUp(u, "Level_Up3");
-		Button(u, "Close", null, null).onClick.Add(new EventDelegate(() => up.gameObject.SetActive(false)));
+		UpgradeButtons(up, out up.m_Button_Upgrade, out up.f_Button_Upgrade, out up.Level_Up1, out up.Level_Up2, out up.Level_Up3);
 		return Inactive(up.gameObject).GetComponent<PanelWeaponUpgradesControler>();
 	}
 
@@ -196,12 +202,7 @@ public static partial class Scenes
 		up.m_OneKeyText = Label(u, "OneKeyText");
 		up.m_Gold = Label(u, "Gold");
 		up.m_Gem = Label(u, "Gem");
-		up.m_Button_Upgrade = Labels(Button(u, "UpgradeButton", up, "OnUpgradeClick").transform, "Tips", "Sprite").gameObject;
-		up.f_Button_Upgrade = Button(u, "OneKeyButton", up, "OnOneKeyFullClick").gameObject;
-		up.Level_Up1 = LevelUp(u, "Level_Up1");
-		up.Level_Up2 = LevelUp(u, "Level_Up2");
-		up.Level_Up3 = LevelUp(u, "Level_Up3");
-		Button(u, "Close", null, null).onClick.Add(new EventDelegate(() => up.gameObject.SetActive(false)));
+		UpgradeButtons(up, out up.m_Button_Upgrade, out up.f_Button_Upgrade, out up.Level_Up1, out up.Level_Up2, out up.Level_Up3);
 		return Inactive(up.gameObject).GetComponent<PanelHeroUpgradesControler>();
 	}
 
