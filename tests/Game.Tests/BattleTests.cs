@@ -220,6 +220,9 @@ namespace Game.Tests
 			WalkTo(player, UnityEngine.Object.FindObjectOfType<Loot_Weapon>().transform, () => BattleScene.Instance.LootWeaponID != -1);
 			Assert.Equal(3, hero.GetWeaponData(hero.weaponIndex).Id);
 			Assert.Equal(DataManager.Weapons.GetObject(3).AmmoCapacity, hero.weapons[hero.weaponIndex].Ammo);
+			player.Execute("press UI Root/HUD/Fire");
+			Until(player, () => UnityEngine.Object.FindObjectOfType<Bullet>() != null, 2);
+			player.Execute("release UI Root/HUD/Fire");
 
 			player = Fight(1);
 			hero.life = 50;
