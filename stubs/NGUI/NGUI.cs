@@ -121,17 +121,15 @@ public abstract class UITweener : MonoBehaviour
 	public float delay, duration = 1;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	float elapsed;
-	bool forward = true;
 
 	public void ResetToBeginning() { elapsed = 0; Sample(0); }
-	public void PlayForward() { forward = true; elapsed = 0; enabled = true; }
-	public void PlayReverse() { forward = false; elapsed = 0; enabled = true; }
+	public void PlayForward() { elapsed = 0; enabled = true; }
 	void Update()
 	{
 		elapsed += RealTime.deltaTime;
 		float f = duration > 0 ? Mathf.Clamp01((elapsed - delay) / duration) : 1;
 		if (elapsed < delay) return;
-		Sample(forward ? f : 1 - f);
+		Sample(f);
 		if (f >= 1) { enabled = false; EventDelegate.Execute(onFinished); }
 	}
 	protected abstract void Sample(float factor);

@@ -35,7 +35,7 @@ namespace UnityEngine
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 	}
-	public class SpriteRenderer : Renderer { public Color color = Color.white; public Sprite sprite; }
+	public class SpriteRenderer : Renderer { public Color color = Color.white; }
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[2];
@@ -70,7 +70,6 @@ namespace UnityEngine
 		{
 			events.Add(new AnimationEvent { when = when, after = after, message = message, argument = argument });
 		}
-		public object GetParameter(string name) { object v; return parameters.TryGetValue(name, out v) ? v : null; }
 
 		void OnEnable() { fire(""); }
 		void fire(string when)

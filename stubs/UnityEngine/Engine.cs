@@ -77,7 +77,7 @@ namespace UnityEngine
 	public class TextAsset : Object { public string text { get; internal set; } }
 	public class AudioClip : Object { }
 	public class Texture : Object { }
-	public class Texture2D : Texture { public Texture2D(int width, int height) { } public Texture2D() { } }
+	public class Texture2D : Texture { public Texture2D(int width, int height) { } }
 	public class Sprite : Object { }
 
 	public static class Resources
