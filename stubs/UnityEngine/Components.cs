@@ -131,10 +131,10 @@ namespace UnityEngine
 		/// <summary>The project's layer collision matrix: layers that pass through each other.</summary>
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-			if (ignore) ignored.Add(key); else ignored.Remove(key);
+			if (ignore) ignored.Add(pair(layer1, layer2)); else ignored.Remove(pair(layer1, layer2));
 		}
-		static bool collides(GameObject a, GameObject b) { return !ignored.Contains(Math.Min(a.layer, b.layer) * 32 + Math.Max(a.layer, b.layer)); }
+		static int pair(int layer1, int layer2) { return Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2); }
+		static bool collides(GameObject a, GameObject b) { return !ignored.Contains(pair(a.layer, b.layer)); }
 
 		static readonly HashSet<Tuple<BoxCollider2D, BoxCollider2D>> touching = new HashSet<Tuple<BoxCollider2D, BoxCollider2D>>();
 		internal static void step(float dt)

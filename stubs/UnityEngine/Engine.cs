@@ -94,9 +94,9 @@ namespace UnityEngine
 				if (systemTypeInstance == typeof(TextAsset)) return null;
 			}
 			if (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))
-				return Host.Prefab(path) ?? Host.Placeholder(path);
+				return Host.PrefabOrPlaceholder(path);
 			if (typeof(Component).IsAssignableFrom(systemTypeInstance))
-				return (Host.Prefab(path) ?? Host.Placeholder(path)).GetComponent(systemTypeInstance);
+				return Host.PrefabOrPlaceholder(path).GetComponent(systemTypeInstance);
 			Object blank = (Object)Activator.CreateInstance(systemTypeInstance);
 			blank.name = Path.GetFileName(path);
 			return blank;

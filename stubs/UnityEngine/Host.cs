@@ -64,30 +64,28 @@ namespace UnityEngine
 		public static void RegisterPrefabs(string folder, Func<string, GameObject> build) { folders[folder] = build; }
 		public static string FirstScene { get { return sceneOrder[0]; } }
 
-		internal static GameObject Prefab(string path)
+		/// <summary>The registered prefab at path, or null.</summary>
+		static GameObject Prefab(string path)
 		{
-			GameObject go;
-			if (built.TryGetValue(path, out go)) return go;
+			if (built.ContainsKey(path)) return built[path];
 			Func<GameObject> build;
 			if (!prefabs.TryGetValue(path, out build))
 			{
 				string folder = folders.Keys.Where(f => path.StartsWith(f)).OrderByDescending(f => f.Length).FirstOrDefault();
 				if (folder == null) return null;
-				build = () => folders[folder](path.Substring(path.LastIndexOf('/') + 1));
+				build = () => folders[folder](leaf(path));
 			}
-			bool was = buildingAsset;
-			buildingAsset = true;
-			try { go = build(); } finally { buildingAsset = was; }
-			built[path] = go;
-			return go;
+			return asset(path, build);
 		}
-		internal static GameObject Placeholder(string path)
+		/// <summary>The registered prefab at path, else a blank one named after it (missing art).</summary>
+		internal static GameObject PrefabOrPlaceholder(string path) { return Prefab(path) ?? asset(path, () => new GameObject(leaf(path))); }
+		static string leaf(string path) { return path.Substring(path.LastIndexOf('/') + 1); }
+		/// <summary>Builds an asset once (its objects are not in the scene) and keeps it under path.</summary>
+		static GameObject asset(string path, Func<GameObject> build)
 		{
-			GameObject go;
-			if (built.TryGetValue(path, out go)) return go;
 			bool was = buildingAsset;
 			buildingAsset = true;
-			try { return built[path] = new GameObject(path.Substring(path.LastIndexOf('/') + 1)); } finally { buildingAsset = was; }
+			try { return built[path] = build(); } finally { buildingAsset = was; }
 		}
 
 		/// <summary>Clears every object, timer and cached prefab: a fresh start of the program (with a fixed random seed, so a run repeats).</summary>
@@ -249,18 +247,20 @@ namespace UnityEngine
 				if (c.ready()) advance(c);
 			}
 			coroutines.RemoveAll(c => c.done);
-			foreach (var t in timers.Where(t => t.Key <= Time.time).ToList())
-			{
-				timers.Remove(t);
-				try { t.Value(); } catch (Exception e) { report(e); }
-			}
-			foreach (var t in realTimers.Where(t => t.Key <= Time.realtimeSinceStartup).ToList())
-			{
-				realTimers.Remove(t);
-				try { t.Value(); } catch (Exception e) { report(e); }
-			}
+			due(timers, Time.time);
+			due(realTimers, Time.realtimeSinceStartup);
 			each("LateUpdate");
 			endOfFrame();
+		}
+
+		/// <summary>Runs and removes the timers that are due at now.</summary>
+		static void due(List<KeyValuePair<float, Action>> list, float now)
+		{
+			foreach (var t in list.Where(t => t.Key <= now).ToList())
+			{
+				list.Remove(t);
+				try { t.Value(); } catch (Exception e) { report(e); }
+			}
 		}
 
 		// ---- copies and destruction ----
@@ -366,23 +366,24 @@ namespace UnityEngine
 			if (go == null)
 			{
 				Component c = (Component)obj;
-				Behaviour cb = c as Behaviour;
-				if (cb != null && cb.live) Call(cb, "OnDisable", null);
-				if (cb != null && cb.awoken) Call(cb, "OnDestroy", null);
+				if (c is Behaviour) retire((Behaviour)c);
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 				return;
 			}
 			foreach (Transform child in go.transform.children.ToList()) destroyNow(child.gameObject);
-			foreach (Behaviour b in go.components.OfType<Behaviour>().ToList())
-			{
-				if (b.live) { b.live = false; Call(b, "OnDisable", null); }
-				if (b.awoken) Call(b, "OnDestroy", null);
-			}
+			foreach (Behaviour b in go.components.OfType<Behaviour>().ToList()) retire(b);
 			foreach (Component c in go.components) c.destroyed = true;
 			go.transform.setParentLocal(null);
 			go.destroyed = true;
 			objects.Remove(go);
+		}
+
+		/// <summary>A behaviour's last messages: OnDisable if it was enabled, OnDestroy if it woke.</summary>
+		static void retire(Behaviour b)
+		{
+			if (b.live) { b.live = false; Call(b, "OnDisable", null); }
+			if (b.awoken) Call(b, "OnDestroy", null);
 		}
 
 		internal static AsyncOperation LoadLevel(string name)
