@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 
 public class AudioManager : MonoBehaviour {
@@ -117,9 +116,11 @@ public class AudioManager : MonoBehaviour {
 			music.Play();
 	}
 
+	//also forgets the clip, so a delayed start still pending does not play it
 	public void StopMusic()
 	{
 		music.Stop();
+		music.clip = null;
 	}
 
 	public void UpdateMusicVolume(float volume)
