@@ -66,7 +66,7 @@ namespace Game.Tests
 
 			player.Execute("click " + Weapons + "Fragments/0");
 			Assert.Equal("Laser", Text(Weapons + "DNADialog/Title"));
-			player.Execute("click " + Weapons + "DNADialog/Build/Go");
+			player.Execute("click " + Weapons + "DNADialog/Build");
 			Assert.Equal(130 - 490 / 4, GameRunningData.Instance.GemSize);
 			Assert.Equal(1, FragmentUtils.GetWeaponFragment(20)[0]);
 			AssertNoErrors();
@@ -118,6 +118,34 @@ namespace Game.Tests
 			Assert.Equal(101, GameRunningData.Instance.HerosUpgradesFlag[1]);
 			Assert.Equal(100, GameRunningData.Instance.GoldSize);
 			Assert.Equal(1, GameRunningData.Instance.AchievementHeroUpgrades);
+			AssertNoErrors();
+		}
+
+		[Fact]
+		public void AHerosPartPageBuildsTheHeroForItsPriceOrOffersGemsAndCloses()
+		{
+			Player player = OpenShop(d => d.GoldSize = 3100);
+			player.Execute("click " + Shop + "Tabs/HeroTab");
+			player.Wait(0.5f);
+			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[2]");
+			player.Wait(0.5f);
+			player.Execute("click " + Heroes + "DNAButton");
+			Assert.Equal("Tank", Text(Heroes + "DNADialog/Title"));
+			player.Execute("click " + Heroes + "DNADialog/Build");
+			player.Wait(0.2f);
+			Assert.DoesNotContain(6, GameRunningData.Instance.CharactersBuyFlag);
+			AssertShown("UI Root/Dialog/Other/BuyGem");
+			player.Execute("click UI Root/Dialog/Other/BuyGem/Close");
+			player.Execute("click " + Heroes + "DNADialog/CloseButton");
+			Assert.False(Shown(Heroes + "DNADialog"));
+
+			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[1]");
+			player.Wait(0.5f);
+			player.Execute("click " + Heroes + "DNAButton");
+			player.Execute("click " + Heroes + "DNADialog/Build");
+			Assert.Contains(2, GameRunningData.Instance.CharactersBuyFlag);
+			Assert.Equal(100, GameRunningData.Instance.GoldSize);
+			Assert.False(Shown(Heroes + "DNADialog"));
 			AssertNoErrors();
 		}
 

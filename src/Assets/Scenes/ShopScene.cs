@@ -43,12 +43,13 @@ public static partial class Scenes
 	static Transform PartDialog(Transform parent)
 	{
 		Transform dna = Labels(Node(parent, "DNADialog").transform, "Title", "Text1", "Text2", "Price:Gold,Gem,Money", "HeadRoot");
-		foreach (string way in new[] { "Slot", "EndSlot", "Map", "TJL", "Build" })
+		foreach (string way in new[] { "Slot", "EndSlot", "Map", "TJL" })
 		{
 			Transform t = Label(dna, way).transform;
 			Button(t, "Go", null, null);
 			Node(t, "NOTOPEN");
 		}
+		Button(dna, "Build", null, null);
 		Button(dna, "CloseButton", null, null);
 		return dna;
 	}
