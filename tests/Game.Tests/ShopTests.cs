@@ -43,6 +43,9 @@ namespace Game.Tests
 		public void AWeaponShowsItsStatsArrowsAndPriceIsBoughtEquippedRemovedOrBuiltFromItsParts()
 		{
 			Player player = OpenShop(d => { d.GoldSize = 2600; d.GemSize = 130; });
+			const string Barrett = Weapons + "ScrollView/UIGrid/WeaponItem[2]/", Shotgun = Weapons + "ScrollView/UIGrid/WeaponItem[3]/";
+			Assert.Equal(new[] { false, false, true }, new[] { Shown(Shotgun + "Own"), Shown(Shotgun + "Equip"), Shown(Shotgun + "Lock") });
+			Assert.Equal(new[] { false, false, false }, new[] { Shown(Barrett + "Own"), Shown(Barrett + "Equip"), Shown(Barrett + "Lock") });
 			player.Execute("click " + Weapons + "ScrollView/UIGrid/WeaponItem[2]");
 			player.Wait(0.5f);
 			Assert.Equal("Barrett", Text(Weapons + "Name"));
@@ -55,8 +58,10 @@ namespace Game.Tests
 			Assert.Equal(1, GameRunningData.Instance.AchievementWeaponOwn);
 			player.Execute("click UI Root/Dialog/Other/weapon/Ok");
 			Assert.Contains(GameRunningData.Instance.Weapons, w => w != null && w.WeaponId == 3);
+			Assert.Equal(new[] { false, true }, new[] { Shown(Barrett + "Own"), Shown(Barrett + "Equip") });
 			player.Execute("click " + Weapons + "RemoveButton");
 			Assert.DoesNotContain(GameRunningData.Instance.Weapons, w => w != null && w.WeaponId == 3);
+			Assert.Equal(new[] { true, false }, new[] { Shown(Barrett + "Own"), Shown(Barrett + "Equip") });
 
 			player.Execute("click " + Weapons + "ScrollView/UIGrid/WeaponItem[5]");
 			player.Execute("click " + Weapons + "BuyButton");

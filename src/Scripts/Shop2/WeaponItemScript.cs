@@ -83,9 +83,11 @@ public class WeaponItemScript : MonoBehaviour {
 	}
 	
 	public void ShowOwn(bool flag){
+		m_Own.SetActive (flag);
 	}
 	
 	public void ShowEquip(bool flag){
+		m_Equip.SetActive (flag);
 	}
 	
 	/// <summary>
@@ -116,5 +118,6 @@ public class WeaponItemScript : MonoBehaviour {
 	}
 	
 	public void SetPrompt(bool promptFlag){
+		m_Prompt.SetActive (promptFlag);
 	}
 }
