@@ -78,6 +78,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheWeaponBannerShowsAWeaponOnSaleAndATapBuysIt()
+		{
+			Player player = OpenShop(d => d.GemSize = 700);
+			Assert.Equal("Banner_Gold AK47", Find(Shop + "WeaponAD").GetComponent<UISprite>().spriteName);
+			player.Execute("click " + Shop + "WeaponAD");
+			player.Wait(1);
+			Assert.Equal("Gold AK47", Text(Weapons + "Name"));
+			Assert.Contains(7, GameRunningData.Instance.WeaponsBuyFlag);
+			Assert.Equal(100, GameRunningData.Instance.GemSize);
+			player.Wait(15);
+			Assert.Equal("Banner_Jiatelin", Find(Shop + "WeaponAD").GetComponent<UISprite>().spriteName);
+			AssertNoErrors();
+		}
+
+		[Fact]
 		public void AWeaponUpgradesOneStepAlongItsChainAndTheOneKeyUpgradeGoesToBillingUnpaid()
 		{
 			Player player = OpenShop(d => d.GoldSize = 600);
