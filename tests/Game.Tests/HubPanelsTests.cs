@@ -106,6 +106,16 @@ namespace Game.Tests
 			Assert.Equal(gold - 1000, GameRunningData.Instance.GoldSize);
 			Assert.Equal(2, GameRunningData.Instance.SlotTime[0]);
 			player.Wait(5);
+			d.GoldSize = 30000; d.GemSize = d.MedicalCount = d.GrenadesCount = 0;
+			for (int i = 0; i < 30; i++)
+			{
+				player.Execute("click " + Panels + "Slot/SlotButton0");
+				player.Wait(3);
+			}
+			int golds = d.GoldSize / 500, gems = d.GemSize / 5;
+			Assert.Equal(30, golds + gems + d.MedicalCount + d.GrenadesCount);
+			Assert.All(new[] { golds, gems, d.MedicalCount, d.GrenadesCount }, n => Assert.InRange(n, 3, 15));
+			d.GemSize = 0;
 
 			GameRunningData.Instance.SlotTime[1] = 1;
 			player.Execute("click " + Panels + "Slot/SlotButton1");
