@@ -184,6 +184,10 @@ namespace Game.Tests
 			Assert.Equal("Desert_Eagle", Enumerable.Range(0, hero.weaponMount.childCount).Select(hero.weaponMount.GetChild).Single(t => t.gameObject.activeSelf).name);
 			Assert.Equal(1, Time.timeScale);
 			Assert.False(Shown("UI Root/HUD/Switch/Bar"));
+			player.Execute("click UI Root/HUD/Switch");
+			player.Execute("press UI Root/HUD/Switch/Bar/Slot0");
+			player.Execute("release UI Root/HUD/Switch/Bar/Slot0");
+			Assert.Equal(0, hero.weaponIndex);
 
 			Until(player, () => Zombies().Any(z => Mathf.Abs(z.transform.position.x - hero.transform.position.x) < 3));
 			Zombie zombie = Zombies().OrderBy(z => Mathf.Abs(z.transform.position.x - hero.transform.position.x)).First();

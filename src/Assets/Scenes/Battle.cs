@@ -91,7 +91,7 @@ public static partial class Scenes
 			SelectWeaponButton slot = Node<SelectWeaponButton>(switchButton.weaponBarObject.transform, "Slot" + i);
 			slot.gameObject.AddComponent<UI2DSprite>().sprite2D = unSelect;
 			slot.axisName = "Change Weapon";
-			slot.value = i;
+			slot.value = i + 0.5f; // the hero reads 0 as "no change"; both sides cast the value to the slot's number
 			slot.optional = i > 1;
 			slot.select = select;
 			slot.unSelect = unSelect;
