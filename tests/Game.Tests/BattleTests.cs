@@ -45,7 +45,7 @@ namespace Game.Tests
 		{
 			bool firing = false;
 			string walking = "";
-			float tapped = Time.time;
+			float tapped = Time.realtimeSinceStartup;
 			float range = hero.GetWeaponData(hero.weaponIndex).RangeX;
 			for (float t = 0; t < seconds && !done(); t += Player.FrameTime)
 			{
@@ -62,9 +62,9 @@ namespace Game.Tests
 				firing = fire;
 				walking = walk;
 				GuideData step = GuideUIControler.m_pIns.currGuide;
-				if (step != null && step.TouchScreen && Time.time - tapped > 1)
+				if (step != null && step.TouchScreen && Time.realtimeSinceStartup - tapped > 1)
 				{
-					tapped = Time.time;
+					tapped = Time.realtimeSinceStartup;
 					player.Execute("click UI Root/Guide");
 				}
 				player.Frame();
@@ -157,13 +157,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTutorialRefillsAmmoForFree()
+		public void TheTutorialStopsTheBattleWhileAStepWaitsForATapAndRefillsAmmoForFree()
 		{
 			FreshInstall();
 			Player player = Start();
 			player.Execute("click UI Root/MainMenu/Start");
 			player.Wait(1.5f);
 			Assert.Equal(0, BattleScene.Instance.levelData.Id);
+			Assert.Equal(0, Time.timeScale);
+			player.Execute("click UI Root/Guide");
+			Assert.Equal(1, Time.timeScale);
+			player.Execute("axis Horizontal 1");
+			player.Wait(0.1f);
+			player.Execute("axis Horizontal 0");
+			player.Execute("press UI Root/HUD/Fire");
+			player.Wait(0.1f);
+			player.Execute("release UI Root/HUD/Fire");
+			Assert.Null(GuideUIControler.m_pIns.currGuide);
+			hero.TakeDamage(1);
+			Until(player, () => GuideUIControler.m_pIns.currGuide != null && GuideUIControler.m_pIns.currGuide.ZoneId == 21, 2);
+			Assert.Equal(0, Time.timeScale);
+			float[] zombies = Zombies().Select(z => z.transform.position.x).ToArray();
+			player.Wait(1);
+			Assert.Equal(zombies, Zombies().Select(z => z.transform.position.x));
+			player.Execute("click UI Root/Guide");
+			Assert.Equal(1, Time.timeScale);
 			hero.weapons[0].Ammo = 0;
 			player.Execute("press UI Root/HUD/Fire");
 			player.Wait(1);
@@ -218,12 +236,17 @@ namespace Game.Tests
 			Player player = Start();
 			player.Execute("click UI Root/MainMenu/Start");
 			player.Wait(1.5f);
+			player.Execute("click UI Root/Guide");
 			player.Execute("axis Horizontal 1");
 			Until(player, () => UnityEngine.Object.FindObjectOfType<Loot_Weapon>() != null, 10);
 			player.Execute("axis Horizontal 0");
+			player.Wait(0.1f);
+			player.Execute("click UI Root/Guide");
 			WalkTo(player, UnityEngine.Object.FindObjectOfType<Loot_Weapon>().transform, () => BattleScene.Instance.LootWeaponID != -1);
 			Assert.Equal(3, hero.GetWeaponData(hero.weaponIndex).Id);
 			Assert.Equal(DataManager.Weapons.GetObject(3).AmmoCapacity, hero.weapons[hero.weaponIndex].Ammo);
+			player.Execute("press UI Root/HUD/Fire");
+			player.Wait(0.1f);
 			player.Execute("press UI Root/HUD/Fire");
 			Until(player, () => UnityEngine.Object.FindObjectOfType<Bullet>() != null, 2);
 			player.Execute("release UI Root/HUD/Fire");
@@ -302,6 +325,7 @@ namespace Game.Tests
 			player = Start();
 			player.Execute("click UI Root/MainMenu/Start");
 			player.Wait(1.5f);
+			player.Execute("click UI Root/Guide");
 			player.Execute("click UI Root/HUD/Pause");
 			player.Execute("click UI Root/PausePanel/Back");
 			player.Wait(1);
