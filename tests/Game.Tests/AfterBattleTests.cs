@@ -53,10 +53,13 @@ namespace Game.Tests
 			player.Execute("click UI Root/MissionComplete");
 			player.Wait(5);
 			AssertShown("UI Root/GiftUI/Other/XINREN");
+			Assert.Equal("2 medkits", Text("UI Root/GiftUI/Other/XINREN/MedKit"));
+			Assert.Equal("2 grenades", Text("UI Root/GiftUI/Other/XINREN/Grenade"));
 			Assert.Equal(0, GameRunningData.Instance.CurrLevel);
-			int gold = GameRunningData.Instance.GoldSize;
+			int gold = GameRunningData.Instance.GoldSize, medkits = GameRunningData.Instance.MedicalCount;
 			player.Execute("click UI Root/GiftUI/Other/XINREN/Ok");
-			Assert.Equal(gold + DataManager.GiftDatas.GetObject(8).Gift1Amount, GameRunningData.Instance.GoldSize);
+			Assert.Equal(gold + 1000, GameRunningData.Instance.GoldSize);
+			Assert.Equal(medkits + 2, GameRunningData.Instance.MedicalCount);
 			player.Execute("click " + Stats + "Continue");
 			player.Wait(1);
 			Assert.Equal("Level", Application.loadedLevelName);

@@ -107,11 +107,16 @@ namespace Game.Tests
 			Assert.True(Camera.main.transform.position.x > 0);
 			Assert.NotEqual(0, GameObject.Find("Street/street2").transform.localPosition.x);
 
-			hero.transform.position = new Vector3(35, -0.5f);
+			hero.transform.position = new Vector3(31, -0.5f);
 			player.Execute("axis Horizontal 1");
 			player.Wait(1);
 			player.Execute("axis Horizontal 0");
-			Assert.Equal(36, hero.transform.position.x, 1);
+			Assert.Equal(33, hero.transform.position.x, 1);
+			hero.transform.position = new Vector3(-1, -0.5f);
+			player.Execute("axis Horizontal -1");
+			player.Wait(1);
+			player.Execute("axis Horizontal 0");
+			Assert.Equal(-3, hero.transform.position.x, 1);
 			AssertNoErrors();
 		}
 
@@ -255,13 +260,14 @@ namespace Game.Tests
 			hero.life = 50;
 			Play(player, () => UnityEngine.Object.FindObjectOfType<Loot_MedKit>() != null, 30);
 			WalkTo(player, UnityEngine.Object.FindObjectOfType<Loot_MedKit>().transform, () => hero.life > 50);
+			Assert.Equal(50 + hero.lifeMax / 5, hero.life, 1);
 
 			player = Fight(3);
 			hero.weapons[0].Ammo = 0;
 			hero.transform.position = new Vector3(15, -0.5f);
 			Until(player, () => UnityEngine.Object.FindObjectOfType<Loot_AmmoBox>() != null, 5);
 			WalkTo(player, UnityEngine.Object.FindObjectOfType<Loot_AmmoBox>().transform, () => hero.weapons[0].Ammo > 0);
-			Assert.Equal(30 * DataManager.Weapons.GetObject(2).AmmoCapacity, hero.weapons[0].Ammo);
+			Assert.Equal(DataManager.Weapons.GetObject(2).AmmoCapacity, hero.weapons[0].Ammo);
 			AssertNoErrors();
 		}
 

@@ -64,6 +64,7 @@ public static partial class Scenes
 		Hero hero = Node<Hero>(null, name);
 		hero.id = int.Parse(name.Substring("Hero".Length));
 		hero.gameObject.layer = HeroLayer;
+		hero.moveRange.xMin = -3; // the street starts 3 left of the camera's range; BattleScene sets the width
 		Body(hero);
 		hero.weaponMount = Node(hero.transform.Find("Pivot"), "WeaponMount").transform;
 		return hero.gameObject;
