@@ -180,6 +180,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheWantedListMapMovesBetweenItsZonesShowsALockedZonesTipAndStartsAnOpenOnesLevel()
+		{
+			Player player = Hub(d => { Settled(d); d.CurrLevel = 4; d.TJLSize = 1; d.TJLScore.AddRange(new[] { 101, 102, 103 }); });
+			AssertShown(Map + "MapOnly/Tips/2");
+			Assert.False(Shown(Map + "TJLOnly"));
+			player.Execute("click " + Map + "TJLButton");
+			AssertShown(Map + "TJLOnly/TJLTips/2");
+			AssertShown(Map + "Streets/2");
+			Assert.False(Shown(Map + "MapOnly"));
+			player.Execute("click " + Map + "Left");
+			AssertShown(Map + "TJLOnly/TJLTips/1");
+			AssertShown(Map + "Streets/1");
+			player.Execute("click " + Map + "Right");
+			player.Execute("click " + Map + "Right");
+			Assert.Equal(string.Format(GlobalText.TJLLockTip, 6), Text(Map + "TJLOnly/LockTip"));
+			Assert.False(Shown(Map + "Streets/3"));
+			Assert.False(Shown(Map + "Right"));
+			player.Execute("click " + Map + "Left");
+			player.Execute("click " + Map + "Streets/2");
+			player.Execute("click UI Root/QuestTJL/Accept");
+			player.Wait(1);
+			Assert.Equal(201, BattleScene.Instance.levelData.Id);
+			AssertNoErrors();
+		}
+
+		[Fact]
 		public void TheHubGuideAfterTheTutorialShowsItsStepsAdvancesOnATapAndIsKeptFinished()
 		{
 			Player player = Hub();

@@ -67,8 +67,8 @@ public static partial class Scenes
 		map.StreetRoot = Node(m, "Streets").transform;
 		map.MapOnlyRoot = Node(m, "MapOnly").transform;
 		map.TJLOnlyRoot = Labels(Node(m, "TJLOnly").transform, "StarsSize", "TJLSize", "LockTip", "Title", "Title2");
-		map.Tips = Node(m, "Tips").transform;
-		map.TJLTips = Node(m, "TJLTips").transform;
+		map.Tips = Node(map.MapOnlyRoot, "Tips").transform;
+		map.TJLTips = Node(map.TJLOnlyRoot, "TJLTips").transform;
 		for (int zone = 1; zone <= 4; zone++)
 		{
 			Label(map.Tips, zone.ToString(), "Zone " + zone);
