@@ -191,7 +191,8 @@ namespace Game.Tests
 			Assert.False(Shown(Map + "MapOnly"));
 			player.Execute("click " + Map + "Left");
 			AssertShown(Map + "TJLOnly/TJLTips/1");
-			AssertShown(Map + "Streets/1");
+			AssertShown(Map + "Streets/1/Score/Star3light");
+			Assert.False(Shown(Map + "Streets/1/Score/S") || Shown(Map + "Streets/1/Type"));
 			player.Execute("click " + Map + "Right");
 			player.Execute("click " + Map + "Right");
 			Assert.Equal(string.Format(GlobalText.TJLLockTip, 6), Text(Map + "TJLOnly/LockTip"));

@@ -7,8 +7,8 @@ public static partial class Scenes
 
 	static partial void RegisterPrefabs()
 	{
-		Prefab("Prefab/Scene/Map/Map_TargetEffect", StreetPrefab);
-		Prefab("Prefab/Scene/Map/TJL_TargetEffect", StreetPrefab);
+		Prefab("Prefab/Scene/Map/Map_TargetEffect", () => StreetPrefab(false));
+		Prefab("Prefab/Scene/Map/TJL_TargetEffect", () => StreetPrefab(true));
 		Prefab("Prefab/Effect/DayItem", DayItem);
 		Prefab("Prefab/UI/Gift", () => GiftPanel(null, "Gift", "CHAOZHI"));
 		Prefab("Prefab/UI/AchievementItem", AchievementItemPrefab);
@@ -31,19 +31,22 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject StreetPrefab()
+	/// <summary>A street of the map (quest type and grade) or of the wanted list (stars of its degrees and its number).</summary>
+	static GameObject StreetPrefab(bool wanted)
 	{
 		UIButton button = Node<UIButton>(null, "Street");
 		StreetItem street = button.gameObject.AddComponent<StreetItem>();
 		Transform s = street.transform;
-		Labels(Node(s, "Type").transform, "Escape", "Survive", "Defense", "Boss", "Money", "Endless", "Kill");
+		if (!wanted)
+			Labels(Node(s, "Type").transform, "Escape", "Survive", "Defense", "Boss", "Money", "Endless", "Kill");
 		street.scoreIcons = Node(s, "Score").transform;
-		foreach (string icon in new[] { "C", "B", "A", "S", "Star1light", "Star2light", "Star3light" })
+		foreach (string icon in wanted ? new[] { "Star1light", "Star2light", "Star3light" } : new[] { "C", "B", "A", "S" })
 			Node(street.scoreIcons, icon);
 		street.passFlag = Node(s, "Pass");
 		street.LockFlag = Inactive(Node(s, "Lock"));
 		street.newFlag = Node(s, "New");
-		street.id = Label(s, "Id");
+		if (wanted)
+			street.id = Label(s, "Id");
 		return street.gameObject;
 	}
 
