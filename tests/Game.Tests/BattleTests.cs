@@ -65,7 +65,7 @@ namespace Game.Tests
 				if (step != null && step.TouchScreen && Time.realtimeSinceStartup - tapped > 1)
 				{
 					tapped = Time.realtimeSinceStartup;
-					player.Execute("click UI Root/Guide");
+					player.Execute("click UI Root/Guide/Mask");
 				}
 				player.Frame();
 			}
@@ -170,7 +170,7 @@ namespace Game.Tests
 			player.Wait(1.5f);
 			Assert.Equal(0, BattleScene.Instance.levelData.Id);
 			Assert.Equal(0, Time.timeScale);
-			player.Execute("click UI Root/Guide");
+			player.Execute("click UI Root/Guide/Mask");
 			Assert.Equal(1, Time.timeScale);
 			player.Execute("axis Horizontal 1");
 			player.Wait(0.1f);
@@ -185,7 +185,7 @@ namespace Game.Tests
 			float[] zombies = Zombies().Select(z => z.transform.position.x).ToArray();
 			player.Wait(1);
 			Assert.Equal(zombies, Zombies().Select(z => z.transform.position.x));
-			player.Execute("click UI Root/Guide");
+			player.Execute("click UI Root/Guide/Mask");
 			Assert.Equal(1, Time.timeScale);
 			hero.weapons[0].Ammo = 0;
 			player.Execute("press UI Root/HUD/Fire");
@@ -241,12 +241,12 @@ namespace Game.Tests
 			Player player = Start();
 			player.Execute("click UI Root/MainMenu/Start");
 			player.Wait(1.5f);
-			player.Execute("click UI Root/Guide");
+			player.Execute("click UI Root/Guide/Mask");
 			player.Execute("axis Horizontal 1");
 			Until(player, () => UnityEngine.Object.FindObjectOfType<Loot_Weapon>() != null, 10);
 			player.Execute("axis Horizontal 0");
 			player.Wait(0.1f);
-			player.Execute("click UI Root/Guide");
+			player.Execute("click UI Root/Guide/Mask");
 			WalkTo(player, UnityEngine.Object.FindObjectOfType<Loot_Weapon>().transform, () => BattleScene.Instance.LootWeaponID != -1);
 			Assert.Equal(3, hero.GetWeaponData(hero.weaponIndex).Id);
 			Assert.Equal(DataManager.Weapons.GetObject(3).AmmoCapacity, hero.weapons[hero.weaponIndex].Ammo);
@@ -331,7 +331,7 @@ namespace Game.Tests
 			player = Start();
 			player.Execute("click UI Root/MainMenu/Start");
 			player.Wait(1.5f);
-			player.Execute("click UI Root/Guide");
+			player.Execute("click UI Root/Guide/Mask");
 			player.Execute("click UI Root/HUD/Pause");
 			player.Execute("click UI Root/PausePanel/Back");
 			player.Wait(1);

@@ -210,12 +210,12 @@ namespace Game.Tests
 		public void TheHubGuideAfterTheTutorialShowsItsStepsAdvancesOnATapAndIsKeptFinished()
 		{
 			Player player = Hub();
-			Assert.Equal("Welcome to the city map.", Text("UI Root/Guide/GirlSay/GirlText"));
+			Assert.Equal("Welcome to the city map.", Text("UI Root/Guide/Mask/GirlSay/GirlText"));
 			player.Wait(0.6f);
-			player.Execute("click UI Root/Guide");
-			Assert.Equal("Tap a street to start its mission.", Text("UI Root/Guide/GirlSay/GirlText"));
+			player.Execute("click UI Root/Guide/Mask");
+			Assert.Equal("Tap a street to start its mission.", Text("UI Root/Guide/Mask/GirlSay/GirlText"));
 			player.Wait(0.6f);
-			player.Execute("click UI Root/Guide");
+			player.Execute("click UI Root/Guide/Mask");
 			Assert.False(Shown("UI Root/Guide/Mask"));
 			Assert.Contains(3, GameRunningData.Instance.FinishedGuideZoneID);
 

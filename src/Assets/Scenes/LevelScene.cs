@@ -171,12 +171,15 @@ public static partial class Scenes
 		return Inactive(daily.gameObject).GetComponent<DailyAwardsUIControler>();
 	}
 
-	/// <summary>The guide; the buttons its steps copy (Guide.csv CopyButton) are found under it.</summary>
+	/// <summary>The guide; the buttons its steps copy (Guide.csv CopyButton) are found under it. What a step shows hangs
+	/// under the Mask, which takes the tap.</summary>
 	static GuideUIControler Guide(Transform root)
 	{
 		GuideUIControler guide = Node<GuideUIControler>(root, "Guide");
-		Transform g = guide.transform;
-		guide.Mask = Node(g, "Mask");
+		UIButton mask = Node<UIButton>(guide.transform, "Mask");
+		mask.onClick.Add(new EventDelegate(guide, "OnClick"));
+		guide.Mask = mask.gameObject;
+		Transform g = mask.transform;
 		guide.CopyButton = Node(g, "CopyButton").transform;
 		guide.Arrow = Node(g, "Arrow").transform;
 		Node(guide.Arrow, "FingerAnim");
