@@ -339,13 +339,17 @@ namespace UnityEngine
 		{
 			doomed.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
 		}
-		static void endOfFrame()
+		static void destroyDue()
 		{
 			foreach (var d in doomed.Where(d => d.Key <= Time.time).ToList())
 			{
 				doomed.Remove(d);
 				destroyNow(d.Value);
 			}
+		}
+		static void endOfFrame()
+		{
+			destroyDue();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;
@@ -355,6 +359,7 @@ namespace UnityEngine
 				Application.loadedLevelName = level;
 				Debug.Log("Loading scene " + level);
 				Build(scenes[level]);
+				destroyDue(); // what the scene's Awakes destroyed goes before any Start
 				if (pendingOperation != null) { pendingOperation.isDone = true; pendingOperation = null; }
 				if (LevelLoaded != null) LevelLoaded(level);
 			}

@@ -71,6 +71,7 @@ namespace Game.Tests
 			player.Execute("click UI Root/Main/Top/Back");
 			player.Wait(1);
 			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Single(TalkingDataGA.Calls, c => c.StartsWith("OnStart"));
 			AssertNoErrors();
 		}
 
