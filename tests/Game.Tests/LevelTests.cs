@@ -208,6 +208,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReachingTheLevelThatUnlocksAHeroShowsItOnce()
+		{
+			Player player = Hub(d => { Settled(d); d.CurrLevel = 5; });
+			Assert.Equal(GlobalText.New_Hero_Unlocked, Text("UI Root/Dialog/Other/weapon/Text"));
+			Assert.Equal("Angel", Text("UI Root/Dialog/Other/weapon/WeaponName"));
+			player.Execute("click UI Root/Dialog/Other/weapon/Close");
+			player = Again();
+			Assert.False(Shown("UI Root/Dialog/Other/weapon"));
+			AssertNoErrors();
+		}
+
+		[Fact]
 		public void TheHubGuideAfterTheTutorialShowsItsStepsAdvancesOnATapAndIsKeptFinished()
 		{
 			Player player = Hub();
