@@ -17,6 +17,21 @@ namespace Game.Tests
 			return player;
 		}
 
+		static Player OpenHeroes(System.Action<GameRunningData> set)
+		{
+			Player player = OpenShop(set);
+			player.Execute("click " + Shop + "Tabs/HeroTab");
+			player.Wait(0.5f);
+			return player;
+		}
+
+		/// <summary>Taps the n-th hero model and lets the view centre it.</summary>
+		static void Centre(Player player, int n)
+		{
+			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[" + n + "]");
+			player.Wait(0.5f);
+		}
+
 		[Fact]
 		public void TheShopOpensAtWeaponsAtAGivenWeaponOrAtThePacksSwitchesTabsAndGoesBack()
 		{
@@ -114,11 +129,8 @@ namespace Game.Tests
 		[Fact]
 		public void AHeroIsCentredShowsItsStatsAndIsBoughtEquippedAndUpgraded()
 		{
-			Player player = OpenShop(d => d.GoldSize = 3700);
-			player.Execute("click " + Shop + "Tabs/HeroTab");
-			player.Wait(0.5f);
-			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[1]");
-			player.Wait(0.5f);
+			Player player = OpenHeroes(d => d.GoldSize = 3700);
+			Centre(player, 1);
 			Assert.Equal("Swift talent", Text(Heroes + "TalentText"));
 			Assert.Equal("3000", Text(Heroes + "Price/Gold"));
 			player.Execute("click " + Heroes + "BuyButton");
@@ -126,8 +138,7 @@ namespace Game.Tests
 			Assert.Equal(2, GameRunningData.Instance.HeroId);
 			Assert.Equal(700, GameRunningData.Instance.GoldSize);
 
-			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[0]");
-			player.Wait(0.5f);
+			Centre(player, 0);
 			player.Execute("click " + Heroes + "EquipButton");
 			Assert.Equal(1, GameRunningData.Instance.HeroId);
 			player.Execute("click " + Heroes + "UpgradeButton");
@@ -144,11 +155,8 @@ namespace Game.Tests
 		[Fact]
 		public void AHerosPartPageBuildsTheHeroForItsPriceOrOffersGemsAndCloses()
 		{
-			Player player = OpenShop(d => d.GoldSize = 3100);
-			player.Execute("click " + Shop + "Tabs/HeroTab");
-			player.Wait(0.5f);
-			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[2]");
-			player.Wait(0.5f);
+			Player player = OpenHeroes(d => d.GoldSize = 3100);
+			Centre(player, 2);
 			player.Execute("click " + Heroes + "DNAButton");
 			Assert.Equal("Tank", Text(Heroes + "DNADialog/Title"));
 			player.Execute("click " + Heroes + "DNADialog/Build");
@@ -159,8 +167,7 @@ namespace Game.Tests
 			player.Execute("click " + Heroes + "DNADialog/CloseButton");
 			Assert.False(Shown(Heroes + "DNADialog"));
 
-			player.Execute("click " + Heroes + "CharactorView/CharactorUIGrid/HeroModel[1]");
-			player.Wait(0.5f);
+			Centre(player, 1);
 			player.Execute("click " + Heroes + "DNAButton");
 			player.Execute("click " + Heroes + "DNADialog/Build");
 			Assert.Contains(2, GameRunningData.Instance.CharactersBuyFlag);
