@@ -35,6 +35,7 @@ public class MedalUIControler : MonoBehaviour
     {
         if (RefreshFlag)
         {
+            StopAllCoroutines();
             StartCoroutine(InitData());
             RefreshFlag = false;
         }

@@ -14,7 +14,15 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this); }
-		public void Invoke(string methodName, float time) { Host.Later(this, time, () => Host.Call(this, methodName, null)); }
+		int invokes;
+		readonly Dictionary<string, int> cancelled = new Dictionary<string, int>();
+		public void Invoke(string methodName, float time)
+		{
+			int n = ++invokes;
+			Host.Later(this, time, () => { int c; if (!cancelled.TryGetValue(methodName, out c) || n > c) Host.Call(this, methodName, null); });
+		}
+		/// <summary>Drops the pending Invokes of methodName made so far.</summary>
+		public void CancelInvoke(string methodName) { cancelled[methodName] = invokes; }
 	}
 
 	public class YieldInstruction { }

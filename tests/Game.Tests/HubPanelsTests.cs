@@ -9,9 +9,10 @@ namespace Game.Tests
 	{
 		const string Panels = "UI Root/Main/Panels/";
 
-		static Player Tab(string tab, System.Action<GameRunningData> set = null)
+		static Player Tab(string tab, System.Action<GameRunningData> set = null, System.Action before = null)
 		{
 			Player player = LevelTests.Hub(d => { LevelTests.Settled(d); d.CurrLevel = 1; d.FinishedGuideZoneID.AddRange(new[] { 8, 9, 10 }); if (set != null) set(d); });
+			if (before != null) before();
 			player.Execute("click UI Root/Main/Tabs/" + tab);
 			player.Wait(1.5f);
 			return player;
@@ -92,7 +93,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheFirstSpinOfASlotIsFreeThenPaidItsWeightedPrizeIsGrantedAndShortOfMoneyOpensTheBuyDialog()
 		{
-			Player player = Tab("SlotTab", d => d.GoldSize = 1000);
+			Player player = Tab("SlotTab", d => d.GoldSize = 1000, () => DataManager.SlotDatas.Objects.ForEach(s => s.Probability *= 10));
+			Assert.Equal(1, Find(Panels + "Slot/Slot0").GetComponent<Slot>().m_SlotData.Sum(i => i.Probability), 3);
 			player.Execute("click " + Panels + "Slot/SlotButton0");
 			Assert.Equal(1, GameRunningData.Instance.SlotTime[0]);
 			Assert.Equal(1000, GameRunningData.Instance.GoldSize);

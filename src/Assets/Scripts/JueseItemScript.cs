@@ -108,13 +108,13 @@ public class JueseItemScript : MonoBehaviour {
 	}
 
 	public void SetCharacterState(ZhiwawaItemScript.CHARACHER_TATE characterflag){
-		if (characterflag == ZhiwawaItemScript.CHARACHER_TATE.LOCK) {
+		if (heroTransform != null && characterflag == ZhiwawaItemScript.CHARACHER_TATE.LOCK) {
 			SpriteRenderer[] sprites = heroTransform.GetComponentsInChildren<SpriteRenderer> ();
 			foreach (SpriteRenderer sprite in sprites) {
 				sprite.color = new Color (0.27f, 0.27f, 0.27f);
 			}
 		}
-		if (m_characterflag == ZhiwawaItemScript.CHARACHER_TATE.LOCK && characterflag != ZhiwawaItemScript.CHARACHER_TATE.LOCK) {
+		if (heroTransform != null && m_characterflag == ZhiwawaItemScript.CHARACHER_TATE.LOCK && characterflag != ZhiwawaItemScript.CHARACHER_TATE.LOCK) {
 			SpriteRenderer[] sprites = heroTransform.GetComponentsInChildren<SpriteRenderer> ();
 			foreach (SpriteRenderer sprite in sprites) {
 				sprite.color = new Color (1.0f, 1.0f, 1.0f);

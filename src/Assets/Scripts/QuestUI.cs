@@ -104,6 +104,7 @@ public class QuestUI : MonoBehaviour {
 				TargetParam = bossZombieData.Name;
 
 				if(!Application.loadedLevelName.Equals("Battle")){
+					CancelInvoke("AddBoss");
 					Invoke("AddBoss", 1);
 				}
 			}else{

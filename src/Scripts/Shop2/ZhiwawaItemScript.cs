@@ -45,13 +45,13 @@ public class ZhiwawaItemScript : MonoBehaviour {
 	}
 	
 	public void SetCharacterState(CHARACHER_TATE characterflag){
-		if (characterflag == CHARACHER_TATE.LOCK) {
+		if (Head != null && characterflag == CHARACHER_TATE.LOCK) {
 			foreach(UI2DSprite sp in Head.GetComponentsInChildren<UI2DSprite>()){
 				sp.color = new Color(0.27f,0.27f,0.27f,1.0f);
 			}
 		}
 
-		if (m_characterflag == CHARACHER_TATE.LOCK && characterflag != CHARACHER_TATE.LOCK) {
+		if (Head != null && m_characterflag == CHARACHER_TATE.LOCK && characterflag != CHARACHER_TATE.LOCK) {
 			foreach(UI2DSprite sp in Head.GetComponentsInChildren<UI2DSprite>()){
 				sp.color = new Color(1f,1f,1f,1f);
 			}

@@ -271,6 +271,7 @@ public class DialogUIControl : MonoBehaviour
         }
         else
         {
+            beforeTime = Time.timeScale;
             PGIAPManager.sharedInstance.BuyItemTrigger(_buydata.Id, new EventResultWithPayItem(CallbackBuySuccess), new EventResultWithPayItem(CallbackBuyFailed));
         }
         return null;

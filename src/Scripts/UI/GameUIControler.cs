@@ -277,7 +277,7 @@ public class GameUIControler : MonoBehaviour {
 
     private void UnlockWeaponClick()
     {
-        WeaponData weaponUnlocked = DataManager.Weapons.Objects.Find(o => o.UnlockLevel == GameRunningData.Instance.CurrLevel);
+        WeaponData weaponUnlocked = DataManager.Weapons.Objects.Find(o => o.Id < 100 && o.UnlockLevel != 0 && o.UnlockLevel == GameRunningData.Instance.CurrLevel);
         m_ShopUIControler.InvokeOpenShopToWeapon(weaponUnlocked.Id);
     }
 

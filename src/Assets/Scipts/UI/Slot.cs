@@ -93,7 +93,8 @@ public class Slot : MonoBehaviour
             for (int i = 0; i < m_SlotData.Count + 2; i++)
             {
                 Item item = m_SlotData[i % m_SlotData.Count];
-                item.Probability = item.Probability / probabilitySum;
+                if (i < m_SlotData.Count)
+                    item.Probability = item.Probability / probabilitySum;
                 item.InitUI(item_Transform, Slot_Root, item_Space * i);
             }
 

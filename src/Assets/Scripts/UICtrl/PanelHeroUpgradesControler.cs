@@ -100,6 +100,9 @@ public class PanelHeroUpgradesControler : MonoBehaviour {
 		if(heroUpgrades!=null) {
 			m_Description.text = heroUpgrades.Description;
 		}
+		else {
+			m_Description.text = string.Empty;
+		}
 			
 
 		if(heroUpgrades != null) {

@@ -19,7 +19,7 @@ public class DailyAwardsUI : MonoBehaviour
             }
             else
             {
-                Day = ((GameRunningData.Instance.Last_Award_Which + 1) % 7);
+                Day = (GameRunningData.Instance.Last_Award_Which % 7) + 1;
             }
         }
         if (Application_Day >= 7)
@@ -29,6 +29,10 @@ public class DailyAwardsUI : MonoBehaviour
         else
         {
             _slotData = DataManager.DailyAwardsDatas.GetObject(Day);
+            if (_slotData == null)
+            {
+                return;
+            }
             if (_slotData.Type == 6)
             {
                 if (GameRunningData.Instance.CharactersBuyFlag.Contains(_slotData.ExtraData))

@@ -20,7 +20,7 @@ public class DailyAwardsUIControler : MonoBehaviour
         }
         else
         {
-            whichDay = GameRunningData.Instance.Last_Award_Which % 7;
+            whichDay = (GameRunningData.Instance.Last_Award_Which - 1) % 7 + 1;
         }
     }
 
