@@ -87,9 +87,9 @@ public class Zombie : Character
                             BattleScene.Instance._bossBlood.ShowBossBlood();
                             UpdateLifeBar();
                         }
-                    }
 
-                    break ;
+                        break ;
+                    }
                  }
             }
 

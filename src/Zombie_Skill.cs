@@ -439,7 +439,9 @@ public class ZombieSkill_Burning : ZombieSkill
             {
                 if (this.TempTime > DelayTime)
                 {
+                    this.TempTime = 0;
                     OnFinishCasting();
+                    return;
                 }
                 this.TempTime += Time.deltaTime;
             }
@@ -466,7 +468,9 @@ public class ZombieSkill_Frozen : ZombieSkill
             {
                 if (this.TempTime > DelayTime)
                 {
+                    this.TempTime = 0;
                     OnFinishCasting();
+                    return;
                 }
                 this.TempTime += Time.deltaTime;
             }

@@ -220,6 +220,9 @@ namespace Game.Tests
 			Assert.Equal("0", Text("UI Root/HUD/Grenade/Count"));
 			player.Wait(0.6f);
 			Assert.True(zombie.life < zombie.lifeMax / 2);
+			float[] heights = Enumerable.Range(0, 10).Select(i => { player.Frame(); return Camera.main.transform.position.y; }).ToArray();
+			Assert.Contains(heights, y => y > 0);
+			Assert.Contains(heights, y => y < 0);
 
 			hero.life = 10;
 			player.Execute("press UI Root/HUD/Medkit");
@@ -250,10 +253,13 @@ namespace Game.Tests
 			WalkTo(player, UnityEngine.Object.FindObjectOfType<Loot_Weapon>().transform, () => BattleScene.Instance.LootWeaponID != -1);
 			Assert.Equal(3, hero.GetWeaponData(hero.weaponIndex).Id);
 			Assert.Equal(DataManager.Weapons.GetObject(3).AmmoCapacity, hero.weapons[hero.weaponIndex].Ammo);
+			hero.favoriteWeapon = 3;
+			hero.weaponBuff = 1;
 			player.Execute("press UI Root/HUD/Fire");
 			player.Wait(0.1f);
 			player.Execute("press UI Root/HUD/Fire");
 			Until(player, () => UnityEngine.Object.FindObjectOfType<Bullet>() != null, 2);
+			Assert.True(UnityEngine.Object.FindObjectOfType<Bullet>().damage >= 2 * DataManager.Weapons.GetObject(3).DamageMin);
 			player.Execute("release UI Root/HUD/Fire");
 
 			player = Fight(1);

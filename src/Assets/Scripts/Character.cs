@@ -105,6 +105,7 @@ public class Character : SceneObject
     public virtual void Init(GameObjectPool pool) {
         this.pool = pool;
         _dying = false;
+        _freezingDuration = 0;
         life = lifeMax;
         collider2D.enabled = true;
 
@@ -335,7 +336,9 @@ public class Character : SceneObject
         }else if(duration <= 0) {
             return;
         }
-        damageScaleTemp = damageScale;
+        if(_invincibleingDuration <= 0) {
+            damageScaleTemp = damageScale;
+        }
         if(_invincibleingDuration < duration) {
             _invincibleingDuration = duration;
         }

@@ -73,7 +73,7 @@ public  class CameraShakeZoom : MonoBehaviour
 		{
 			ShakeTimeTemp -= Time.deltaTime;
 			transform.position = new Vector3(transform.position.x, ShakeinitY + ShakeAmplitudeTemp, transform.position.z);
-			ShakeAmplitudeTemp = Mathf.Lerp(ShakeAmplitude, 0, 1 - ShakeTimeTemp / ShakeTime);
+			ShakeAmplitudeTemp = (ShakeAmplitudeTemp < 0 ? -1 : 1) * Mathf.Lerp(ShakeAmplitude, 0, 1 - ShakeTimeTemp / ShakeTime);
 			ShakeAmplitudeTemp = -ShakeAmplitudeTemp;
 			if (ShakeTimeTemp <= 0)
 			{

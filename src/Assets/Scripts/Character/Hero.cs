@@ -571,6 +571,7 @@ public class Hero : Character
                 bulletComponent.attackType = weaponData.AttackType;
 
                 float d = weaponData.Damage;
+                if (Util.GetOriginalID(weaponData.Id) == favoriteWeapon) d += d * weaponBuff;
                 if (Util.GetOriginalID(id) == 7 && life / lifeMax < 0.5f) d *= (1 + DataManager.Heroes.GetObject(id).SkillParameter);
                 if (Util.GetOriginalID(id) == 9) d *= (1 + Mathf.Min(BattleScene.Instance.combo._comboCounter, 100) * DataManager.Heroes.GetObject(id).SkillParameter);
 

@@ -16,7 +16,7 @@ public class QuestInfo : MonoBehaviour {
 			StatusText = "{0}";
 			if(i<_quest.objectives.Length)
 			{
-				QuestObjective objective = _quest.objectives[0];
+				QuestObjective objective = _quest.objectives[i];
 				if(objective is QuestObjective_Escape)
 				{
 					StatusText = GlobalText.TargetEscape;

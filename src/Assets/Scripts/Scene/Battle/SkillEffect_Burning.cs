@@ -110,7 +110,7 @@ public class SkillEffect_Burning : SkillEffect {
 
     public bool IsInRange(Character target) {
 
-        if (target == null) {
+        if (target == null || targetEffect == null) {
 
             return false;
 

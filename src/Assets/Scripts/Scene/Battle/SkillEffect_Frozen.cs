@@ -111,7 +111,7 @@ public class SkillEffect_Frozen : SkillEffect {
 
     public bool IsInRange(Character target) {
 
-        if (target == null) {
+        if (target == null || targetEffect == null) {
 
             return false;
 

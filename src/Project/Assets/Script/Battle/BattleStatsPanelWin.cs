@@ -224,8 +224,8 @@ public class BattleStatsPanelWin : MonoBehaviour
         float HpRatio = BattleStatsPanelController.m_pIns.hero.life / BattleStatsPanelController.m_pIns.hero.lifeMax / showNum;
         float KillRatio = BattleStatsPanelController.m_pIns.hero.HitRate / showNum;
         float TimeRatio = BattleStatsPanelController.m_pIns.hero.PlayTime / showNum;
-        float BaseRewardGoldRatio = baseRewardGold / showNum;
-        float BaseRewardGemRatio = baseRewardGem / showNum;
+        float BaseRewardGoldRatio = (float)baseRewardGold / showNum;
+        float BaseRewardGemRatio = (float)baseRewardGem / showNum;
         while (showNum > 0)
         {
             Show_Hp += HpRatio;
@@ -256,8 +256,8 @@ public class BattleStatsPanelWin : MonoBehaviour
             showNum = 20;
             float Show_extraGold = 0f;
             float Show_extraGem = 0f;
-            float extraGoldRatio = extraGold / showNum;
-            float extraGemRatio = extraGem / showNum;
+            float extraGoldRatio = (float)extraGold / showNum;
+            float extraGemRatio = (float)extraGem / showNum;
             while (showNum > 0)
             {
                 Show_extraGold += extraGoldRatio;
