@@ -159,6 +159,7 @@ public class FragmentUtils
 
             if (b)
             {
+                GameRunningData.Instance.WeaponFragments.Remove(_id);
                 Util.GetItem(Item_Type.Weapon, _id, 1, true);
             }
 

@@ -23,6 +23,7 @@ namespace Game.Tests
 			Assert.Equal(Enumerable.Range(1, 14), DataManager.DailyAwardsDatas.Objects.Select(d => d.Id));
 			Assert.Equal(new[] { 0, 1, 2 }, DataManager.SlotDatas.Objects.Select(s => s.Id).Distinct());
 			Assert.Equal(1.5f, DataManager.GetAttackDefenceFactor(1, 1));
+			Assert.DoesNotContain(null, CsvData<float>.ParseMatrix("Attack/Defence,0\n0,1\n"));
 			foreach (LevelData level in DataManager.Levels.Objects)
 			{
 				Assert.Same(level, DataManager.Levels.GetObject(level.Id));

@@ -131,6 +131,8 @@ namespace Game.Tests
 		{
 			Returning(d => d.m_ServerTime = "01/02/2020 03:04:05");
 			Assert.Equal("01/02/2020 03:04:05", GameRunningData.Instance.m_ServerTime);
+			Returning(d => d.m_ServerTime = null);
+			Assert.Equal(int.Parse(DateTime.Now.ToString("yyyyMMdd")), Util.GetCurrentTime());
 
 			var server = TimeServer.Start(8991);
 			Environment.SetEnvironmentVariable("SERVER_TIME_URL", "http://127.0.0.1:8991/");

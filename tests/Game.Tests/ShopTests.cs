@@ -89,6 +89,13 @@ namespace Game.Tests
 			player.Execute("click " + Weapons + "DNADialog/Build");
 			Assert.Equal(130 - 490 / 4, GameRunningData.Instance.GemSize);
 			Assert.Equal(1, FragmentUtils.GetWeaponFragment(20)[0]);
+			FragmentUtils.AddFragment(Fragment_Type.Weapon, 2003, 1);
+			FragmentUtils.AddFragment(Fragment_Type.Weapon, 2004, 1);
+			GameRunningData.Instance.GemSize = 130;
+			player.Execute("click " + Weapons + "Fragments/1");
+			player.Execute("click " + Weapons + "DNADialog/Build");
+			Assert.Contains(20, GameRunningData.Instance.WeaponsBuyFlag);
+			Assert.Equal(new int[4], FragmentUtils.GetWeaponFragment(20));
 			AssertNoErrors();
 		}
 

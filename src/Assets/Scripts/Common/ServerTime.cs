@@ -256,9 +256,11 @@ public class ServerTime : MonoBehaviour
 
         {
 
-            //如果没有获取到时间，则直接返回上次保存的服务器时间
+            //如果没有获取到时间，则直接返回上次保存的服务器时间，没有保存过则返回本地时间
 
-            DateTime.TryParse(GameRunningData.Instance.m_ServerTime, out dt);
+            if (!DateTime.TryParse(GameRunningData.Instance.m_ServerTime, out dt))
+
+                dt = DateTime.Now;
 
         }
 

@@ -91,7 +91,7 @@ public class AudioManager : MonoBehaviour {
 	public static void PlaySound(AudioClip clip)
 	{
 		if(clip != null && Instance.sound.volume > 0)
-			Instance.sound.PlayOneShot(clip, Instance.sound.volume);
+			Instance.sound.PlayOneShot(clip);
 	}
 
 	public void PlayMusic(string path)
@@ -116,9 +116,10 @@ public class AudioManager : MonoBehaviour {
 			music.Play();
 	}
 
-	//also forgets the clip, so a delayed start still pending does not play it
+	//also forgets the clip and cancels a delayed start still pending
 	public void StopMusic()
 	{
+		CancelInvoke("StartMusic");
 		music.Stop();
 		music.clip = null;
 	}

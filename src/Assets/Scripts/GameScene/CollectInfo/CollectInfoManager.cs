@@ -40,7 +40,7 @@ public class CollectInfoManager : MonoBehaviour {
 		
 		if(!CheckPlatformIsOK()){
 			Debug.Log(gameObject.name+" platform is not android or ios.");
-			yield return null;
+			yield break;
 		}
 		
 		//若没获取当前渠道号，则等待
@@ -399,7 +399,9 @@ public class CollectInfoManager : MonoBehaviour {
 		onEvent("Defined_ClickIAP", dic);
 		
 		OrderID = CreateOrderID();
-		TDGAVirtualCurrency.OnChargeRequest(OrderID, _item.name, _item.cash, "CNY", 0f, "YeHuo");
+		if(enableTalkingData){
+			TDGAVirtualCurrency.OnChargeRequest(OrderID, _item.name, _item.cash, "CNY", 0f, "YeHuo");
+		}
 	}
 	
 	//生成OrderID
@@ -452,7 +454,9 @@ public class CollectInfoManager : MonoBehaviour {
 		dic.Add("Price", _item.cash.ToString());
 		onEvent("Defined_FinishIAP", dic);
 		
-		TDGAVirtualCurrency.OnChargeSuccess(OrderID);
+		if(enableTalkingData){
+			TDGAVirtualCurrency.OnChargeSuccess(OrderID);
+		}
 		Log("FinishIAP:" + _item.Description());
 	}
 

@@ -150,7 +150,7 @@ public class CsvData<T> where T : new() {
 		
 		Type type = typeof(T);
 		
-		string[] lines = Regex.Split(content, @"\r?\n");
+		string[] lines = Regex.Split(content.TrimEnd('\r', '\n'), @"\r?\n");
 		
 		if(lines.Length <= startY){
 			throw new Exception("Invalid CSV content:" + content);
@@ -228,7 +228,7 @@ public class CsvData<T> where T : new() {
 	}
 	
 	public T RandomObject() {
-		return GetObject(UnityEngine.Random.Range(0, Length));
+		return this[UnityEngine.Random.Range(0, Length)];
 	}
 	
 	// Implementation details.
