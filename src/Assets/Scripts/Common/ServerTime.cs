@@ -260,7 +260,11 @@ public class ServerTime : MonoBehaviour
 
             if (!DateTime.TryParse(GameRunningData.Instance.m_ServerTime, out dt))
 
+            {
+
                 dt = DateTime.Now;
+
+            }
 
         }
 
