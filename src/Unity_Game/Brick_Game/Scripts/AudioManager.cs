@@ -116,12 +116,11 @@ public class AudioManager : MonoBehaviour {
 			music.Play();
 	}
 
-	//also forgets the clip and cancels a delayed start still pending
+	//also cancels a delayed start still pending
 	public void StopMusic()
 	{
 		CancelInvoke("StartMusic");
 		music.Stop();
-		music.clip = null;
 	}
 
 	public void UpdateMusicVolume(float volume)
