@@ -848,7 +848,7 @@ public class PanelWeaponControler : MonoBehaviour {
             {
                 List<SlotData> list = DataManager.SlotDatas.Objects.FindAll((SlotData o) =>
                 {
-                    return o.Type == 3 && o.ExtraData == FragmentID;
+                    return o.Type == (int)Item_Type.WeaponFragment && o.ExtraData == FragmentID;
                 });
                 if (PGIAPManager.sharedInstance.SlotDeclaration == 1 && list != null && list.Count > 0)//不加这个条件会导致送武器碎片的时候啊弹窗被提前加入到数据栈里面，然后先弹出来才弹框武器碎片
                 {
@@ -909,7 +909,7 @@ public class PanelWeaponControler : MonoBehaviour {
             {
                 EndSlotData _end = DataManager.EndSlotDatas.Objects.Find((EndSlotData o) =>
                 {
-                    return o.Type == 3 && o.ExtraData == FragmentID;
+                    return o.Type == (int)Item_Type.WeaponFragment && o.ExtraData == FragmentID;
                 });
                 if (_end != null)
                 {

@@ -27,7 +27,7 @@ public class QuestUI : MonoBehaviour {
 		m_LevelData = levelData;
 
 		LevelRewardData lrd = null;
-		if(m_LevelData.Type == 2){
+		if(m_LevelData.Type == DataTables.LevelDataType.Tjl){
 			lrd = DataManager.LevelRewads.Objects.Find(r => r.LevelId == m_LevelData.Id);
 		}else{
 			lrd = DataManager.LevelRewads.Objects.Find(r => r.LevelId == m_LevelData.Id && r.Score == 0);
@@ -35,7 +35,7 @@ public class QuestUI : MonoBehaviour {
 		
 		m_GoldText.text = lrd.Gold.ToString();
 		m_GemText.text = lrd.Gem.ToString();
-		if(m_LevelData.Type == 1){
+		if(m_LevelData.Type == DataTables.LevelDataType.Quest){
 			m_GemText.transform.FindChild("ISGET").gameObject.SetActive(m_LevelData.Id <= GameRunningData.Instance.CurrLevel);
 		}else{
 			if(GameRunningData.Instance.TJLScore.Contains(m_LevelData.Id)){
@@ -47,7 +47,7 @@ public class QuestUI : MonoBehaviour {
 
 
 		LevelRewardData lrd1 = null;
-		if (m_LevelData.Type == 2) {
+		if (m_LevelData.Type == DataTables.LevelDataType.Tjl) {
 			lrd1 = DataManager.LevelRewads.Objects.Find (r => r.LevelId == m_LevelData.Id);
 		} else {
 			lrd1 = DataManager.LevelRewads.Objects.Find (r => r.LevelId == m_LevelData.Id && r.Score == 3);

@@ -165,7 +165,7 @@ public class PanelZhiwawaControler : MonoBehaviour {
             if (!GameRunningData.Instance.CharactersBuyFlag.Contains(tempData.Id))
             {
                 PriceItem priceItem = Util.GetHeroPrice(tempData);
-                if (priceItem.Money > (float)0) {
+                if (priceItem.Money > 0) {
                     needShowReddot = false;
                 }
                 else if (Util.CanBuy(priceItem.GoldSize, priceItem.GemSize))
@@ -383,7 +383,7 @@ public class PanelZhiwawaControler : MonoBehaviour {
             }
             else if (child.name.Equals("Slot"))
             {
-                var slotState = DataManager.SlotDatas.Objects.FindAll(o => o.Type == 2 &&
+                var slotState = DataManager.SlotDatas.Objects.FindAll(o => o.Type == (int)Item_Type.CharacterFragment &&
                     FragmentUtils.GetFragmentBaseID(o.ExtraData) == Util.GetOriginalID(_heroData.Id));
 #if UNITY_ANDROID || UNITY_IPHONE
                 if (PGIAPManager.sharedInstance.SlotDeclaration == 1 && slotState != null && slotState.Count > 0)
@@ -430,7 +430,7 @@ public class PanelZhiwawaControler : MonoBehaviour {
             }
             else if (child.name.Equals("EndSlot"))
             {
-                var endState = DataManager.EndSlotDatas.Objects.Find(o => o.Type == 2 &&
+                var endState = DataManager.EndSlotDatas.Objects.Find(o => o.Type == (int)Item_Type.CharacterFragment &&
                     FragmentUtils.GetFragmentBaseID(o.ExtraData) == Util.GetOriginalID(_heroData.Id));
                 if (endState != null)
                 {
@@ -647,7 +647,7 @@ public class PanelZhiwawaControler : MonoBehaviour {
         {
             var tempData = m_CharacterData[id];
             PriceItem priceItem = Util.GetHeroPrice(tempData);
-            if (priceItem.Money > (float)0)
+            if (priceItem.Money > 0)
             {
                 Transform t = m_Price.SetChildActive("Money");
                 t.GetComponent<UILabel>().text = priceItem.Money.ToString();
