@@ -53,27 +53,27 @@ public class GiftUIControler : MonoBehaviour
                 GiftUIControl.Instance.ShowDAOJV(levelData);
                 break;
             case 2:
-                List<GiftData> ributs = DataManager.GiftDatas.Objects.FindAll(o => o.Type == 2);
+                List<GiftData> chaoZhiGifts = DataManager.GiftDatas.Objects.FindAll(o => o.Type == 2);
                 ChaoZhiRoot.DestroyAllChild();
-                int Cas = 0;
+                int count = 0;
                 Transform prefab = Resources.Load<Transform>("Prefab/UI/Gift");
-                foreach (GiftData mter in ributs)
+                foreach (GiftData giftData in chaoZhiGifts)
                 {
-                    if (GameRunningData.Instance.WeaponsBuyFlag.Contains(Util.GetOriginalID(mter.Gift1ExtraData)))
+                    if (GameRunningData.Instance.WeaponsBuyFlag.Contains(Util.GetOriginalID(giftData.Gift1ExtraData)))
                     {
                         continue;
                     }
-                    else if (GameRunningData.Instance.CharactersBuyFlag.Contains(Util.GetOriginalID(mter.Gift2ExtraData)))
+                    else if (GameRunningData.Instance.CharactersBuyFlag.Contains(Util.GetOriginalID(giftData.Gift2ExtraData)))
                     {
                         continue;
                     }
                     Transform Item = Instantiate(prefab) as Transform;
                     ChaoZhiRoot.AttachChild(Item);
-                    Item.localPosition = new Vector3(0, -120 * Cas, 0);
-                    Cas++;
-                    GiftUIControl.Instance.ShowCHAOZHI(mter, Item);
+                    Item.localPosition = new Vector3(0, -120 * count, 0);
+                    count++;
+                    GiftUIControl.Instance.ShowCHAOZHI(giftData, Item);
                 }
-                if (Cas == 0)
+                if (count == 0)
                 {
                     MaxZone = 2;
                     if (leftFlag)
