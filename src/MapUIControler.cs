@@ -71,7 +71,7 @@ public class MapUIControler : MonoBehaviour
         TJLStars = GameRunningData.Instance.TJLScore.Count;
         TJLMaxZone = 0;
 
-        List<LevelData> TJLList = DataManager.Levels.Objects.FindAll(r => r.Type == 2);
+        List<LevelData> TJLList = DataManager.Levels.Objects.FindAll(r => r.Type == DataTables.LevelDataType.Tjl);
         foreach (LevelData TJLLevel in TJLList)
         {
             if (TJLLevel.OpenStars > TJLStars) { continue; }
@@ -83,7 +83,7 @@ public class MapUIControler : MonoBehaviour
         TJLMaxZone++;
 
         LevelData currLevel = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId);
-        if (currLevel != null && currLevel.Type == 2)
+        if (currLevel != null && currLevel.Type == DataTables.LevelDataType.Tjl)
         {
             isTJLFlag = false;
             currZoneIDTemp = TJLMaxZone - 1;

@@ -77,7 +77,7 @@ public class Zombie : Character
                     {
                         if (o2.target - o2.counter < 1.5f)//快要杀死BOSS的时候才展现血条
                         {
-                            if (BattleScene.Instance.levelData.Type == 1)
+                            if (BattleScene.Instance.levelData.Type == DataTables.LevelDataType.Quest)
                             {
                                 BattleScene.Instance._warning.WarningStart();
                             }

@@ -965,7 +965,7 @@ public class GiftUIControl : MonoBehaviour
 
         if (GameRunningData.Instance.GemSize >= _giftData.PriceGem)
         {
-            if (_giftData.Id == 7 || (_giftData.Type == 4 && flag == 0))
+            if (_giftData.Id == 7 || (_giftData.Type == Gift_Types.WUQI && flag == 0))
             {
                 closeCallback = null;
                 OnCloseClick();
