@@ -813,8 +813,8 @@ public class PanelWeaponControler : MonoBehaviour {
         PriceItem _price = Util.GetWeaponPrice(_weaponData);
         //点灭第一个DNA是不需要钱的，默认为购买武器价格的1/4,因为商店购买价格是递增的，如果找到GameRunningData.Instance.WeaponsBuyFlag里面第一个武器的金钱价格，会导致
         //DNA武器的购买价格偏大，所以此处DNA开锁走的是当前选中的武器的最原始的那个金钱价格，而不是通过GameRunningData.Instance.WeaponsBuyFlag中找到第一个最小的那个价格。
-        _price.GoldSize = (int)_price.GoldSize / 4;
-        _price.GemSize = (int)_price.GemSize / 4;
+        _price.GoldSize = _price.GoldSize / 4;
+        _price.GemSize = _price.GemSize / 4;
 
         int FragmentID = _weaponData.Id * 100 + id;
 
