@@ -124,7 +124,7 @@ public class BattleScene : MonoBehaviour
 		{
 			audioFile = AudioManager.BattleBgMusicFilePath[levelData.StreetId];
 		}
-		if (levelData.Type == 2)
+		if (levelData.Type == DataTables.LevelDataType.Tjl)
 		{
 			audioFile = AudioManager.BossFilePath;
 		}
@@ -385,7 +385,7 @@ public class BattleScene : MonoBehaviour
 	{
 		if (LootWeaponID != -1)
 		{
-			GiftData gift = DataManager.GiftDatas.Objects.Find(o=>o.Type == 4 && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(LootWeaponID) );
+			GiftData gift = DataManager.GiftDatas.Objects.Find(o=>o.Type == Gift_Types.WUQI && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(LootWeaponID) );
 			if (gift != null && !GameRunningData.Instance.WeaponsBuyFlag.Contains(Util.GetOriginalID(LootWeaponID)))
 			{
 				GiftUIControl.Instance.ShowWUQI(gift, 0, () => {

@@ -172,7 +172,7 @@ public class BattleStatsPanelController : MonoBehaviour
             //此时特效盖住 touch text, 在特效掉落结束后激活
             if (BattleScene.Instance.LootWeaponID != -1)
             {
-                GiftData giftData = DataManager.GiftDatas.Objects.Find(o => o.Type == 4 && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(BattleScene.Instance.LootWeaponID));
+                GiftData giftData = DataManager.GiftDatas.Objects.Find(o => o.Type == Gift_Types.WUQI && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(BattleScene.Instance.LootWeaponID));
                 if (giftData != null && !GameRunningData.Instance.WeaponsBuyFlag.Contains(Util.GetOriginalID(BattleScene.Instance.LootWeaponID)))
                 {
                     GiftUIControl.Instance.ShowWUQI(giftData, 1, null);

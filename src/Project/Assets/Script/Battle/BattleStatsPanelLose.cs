@@ -73,7 +73,7 @@ public class BattleStatsPanelLose : MonoBehaviour
             characterIDs.Add(Util.GetOriginalID(levelData.RecommendHero3));
         }
         content.SetActive(true);
-        if (levelData.Type == 2)
+        if (levelData.Type == DataTables.LevelDataType.Tjl)
         {
             content.GetComponent<UILabel>().text = GlobalText.TipsText[UnityEngine.Random.Range(0, GlobalText.TipsText.Length)];
         }

@@ -39,7 +39,7 @@ public class BattleStatsPanelWin : MonoBehaviour
         levelData = BattleScene.Instance.levelData;
 
         LevelRewardData overall = null;
-        if (levelData.Type == 2)
+        if (levelData.Type == DataTables.LevelDataType.Tjl)
         {
             overall = DataManager.LevelRewads.Objects.Find(r => { return r.LevelId == levelData.Id; });
         }
@@ -56,7 +56,7 @@ public class BattleStatsPanelWin : MonoBehaviour
         if (score > 0)
         {
             LevelRewardData basic = null;
-            if (levelData.Type == 2)
+            if (levelData.Type == DataTables.LevelDataType.Tjl)
             {
                 basic = DataManager.LevelRewads.Objects.Find(r => { return r.LevelId == levelData.Id; });
             }
@@ -79,7 +79,7 @@ public class BattleStatsPanelWin : MonoBehaviour
 
         GameRunningData.Instance.GoldSize += overall.Gold;
 
-        if (levelData.Type == 1)
+        if (levelData.Type == DataTables.LevelDataType.Quest)
         {
             if (levelData.Id > GameRunningData.Instance.CurrLevel)
             {
@@ -283,7 +283,7 @@ public class BattleStatsPanelWin : MonoBehaviour
         //弹出武器礼包
         else if (BattleScene.Instance.LootWeaponID!=-1)
         {
-            GiftData _WeaponGiftData = DataManager.GiftDatas.Objects.Find(o => { return o.Type == 4 && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(BattleScene.Instance.LootWeaponID); });
+            GiftData _WeaponGiftData = DataManager.GiftDatas.Objects.Find(o => { return o.Type == Gift_Types.WUQI && Util.GetOriginalID(o.Gift1ExtraData) == Util.GetOriginalID(BattleScene.Instance.LootWeaponID); });
 
             if (_WeaponGiftData != null && !GameRunningData.Instance.WeaponsBuyFlag.Contains(Util.GetOriginalID(BattleScene.Instance.LootWeaponID)))
             {
@@ -304,7 +304,7 @@ public class BattleStatsPanelWin : MonoBehaviour
 
     private void ShowEndSlot()
     {
-        if (levelData.Type == 2)
+        if (levelData.Type == DataTables.LevelDataType.Tjl)
         {
             BattleStatsPanelController.m_pIns.ShowTouch();
         }

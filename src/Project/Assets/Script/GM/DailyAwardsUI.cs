@@ -33,28 +33,28 @@ public class DailyAwardsUI : MonoBehaviour
             {
                 return;
             }
-            if (_slotData.Type == 6)
+            if (_slotData.Type == (int)Item_Type.Character)
             {
                 if (GameRunningData.Instance.CharactersBuyFlag.Contains(_slotData.ExtraData))
                 {
                     _slotData = DataManager.DailyAwardsDatas.GetObject(Day + 7);
                 }
             }
-            else if (_slotData.Type == 7)
+            else if (_slotData.Type == (int)Item_Type.Weapon)
             {
                 if (GameRunningData.Instance.WeaponsBuyFlag.Contains(_slotData.ExtraData))
                 {
                     _slotData = DataManager.DailyAwardsDatas.GetObject(Day + 7);
                 }
             }
-            else if (_slotData.Type == 3)
+            else if (_slotData.Type == (int)Item_Type.WeaponFragment)
             {
                 if (GameRunningData.Instance.WeaponsBuyFlag.Contains(FragmentUtils.GetFragmentBaseID(_slotData.ExtraData)))
                 {
                     _slotData = DataManager.DailyAwardsDatas.GetObject(Day + 7);
                 }
             }
-            else if (_slotData.Type == 2)
+            else if (_slotData.Type == (int)Item_Type.CharacterFragment)
             {
                 if (GameRunningData.Instance.CharactersBuyFlag.Contains(FragmentUtils.GetFragmentBaseID(_slotData.ExtraData)))
                 {
@@ -62,7 +62,7 @@ public class DailyAwardsUI : MonoBehaviour
                 }
             }
         }
-        if (_slotData != null && (_slotData.Type == 7 || _slotData.Type == 6)) 
+        if (_slotData != null && (_slotData.Type == (int)Item_Type.Weapon || _slotData.Type == (int)Item_Type.Character)) 
         {
             this.transform.localScale = Vector3.one * 1.2f;
         }
